@@ -281,7 +281,7 @@ namespace Manga_Reader
 
 			Book = BookSelection.Text;
 
-			Volume = VolumePath.Substring(VolumePath.LastIndexOf("\\") + 1,VolumePath.Length-1 - VolumePath.LastIndexOf("\\"));
+			Volume = VolumePath.Substring(VolumePath.LastIndexOf(Path.DirectorySeparatorChar) + 1,VolumePath.Length-1 - VolumePath.LastIndexOf(Path.DirectorySeparatorChar));
 
 			XmlNode Selected = null;
 			// The first Book whose Name matches the combo text is used when names repeat.
@@ -335,7 +335,7 @@ namespace Manga_Reader
 							|| (File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")) == "png")
 							|| (File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")) == "gif"))
 						{
-							Temp2.Value = File.Substring(File.LastIndexOf("\\") + 1,File.Length-1 - File.LastIndexOf("\\"));
+							Temp2.Value = File.Substring(File.LastIndexOf(Path.DirectorySeparatorChar) + 1,File.Length-1 - File.LastIndexOf(Path.DirectorySeparatorChar));
 							System.IO.File.Copy(File,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + Temp2.Value,true);
 							break;
 						}
@@ -351,8 +351,8 @@ namespace Manga_Reader
 			VolNumber = 1;
 			foreach(string Chap in Chapters)
 			{
-				a = Chap.Length-1 - Chap.LastIndexOf("\\");
-				None = Chap.Substring(Chap.LastIndexOf("\\") + 1, a);
+				a = Chap.Length-1 - Chap.LastIndexOf(Path.DirectorySeparatorChar);
+				None = Chap.Substring(Chap.LastIndexOf(Path.DirectorySeparatorChar) + 1, a);
 				XmlNode Node2 = BooksDoc.CreateNode(XmlNodeType.Element,"Chapter","");
 				Temp2 = BooksDoc.CreateAttribute("Number");
 				// Chapters are numbered 1, 2, ... in the order GetDirectories returns them, not by
@@ -385,7 +385,7 @@ namespace Manga_Reader
 								|| (Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")) == "png")
 								|| (Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")) == "gif"))
 						{
-							Temp2.Value = Pge.Substring(Pge.LastIndexOf("\\") + 1,Pge.Length-1 - Pge.LastIndexOf("\\"));
+							Temp2.Value = Pge.Substring(Pge.LastIndexOf(Path.DirectorySeparatorChar) + 1,Pge.Length-1 - Pge.LastIndexOf(Path.DirectorySeparatorChar));
 							System.IO.File.Copy(Pge,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + None + "\\" + Temp2.Value,true);
 							break;
 						}
@@ -404,7 +404,7 @@ namespace Manga_Reader
 				foreach(string File in Pages)
 				{
 					Other = File.Substring(File.LastIndexOf(".")+1,File.Length - 1 - File.LastIndexOf("."));
-					Chapter = File.Substring(File.LastIndexOf("\\") + 1,File.Length - 1 - File.LastIndexOf("\\"));
+					Chapter = File.Substring(File.LastIndexOf(Path.DirectorySeparatorChar) + 1,File.Length - 1 - File.LastIndexOf(Path.DirectorySeparatorChar));
 					if(((Chapter.ToLower() != "thumbs.db") && (Other.ToLower() == "jpg")) || (Other.ToLower() == "bmp") || (Other.ToLower() == "png") || (Other.ToLower() == "gif"))
 					{
 						// The copy keeps the case of the original extension, e.g. the third

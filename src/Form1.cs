@@ -147,7 +147,7 @@ namespace Manga_Reader
 				BooksDoc = new XmlDocument();
 				// Books.xml is read here, ahead of the rest of startup, for a file given on the
 				// command line. Paths below are relative to the executable's folder.
-				Directory.SetCurrentDirectory(Application.ExecutablePath.Substring(0,Application.ExecutablePath.LastIndexOf("\\")));
+				Directory.SetCurrentDirectory(Path.GetDirectoryName(Application.ExecutablePath));
 				BooksDoc.Load(@".\Configuration\Books.xml");
 			}
 			else
@@ -156,7 +156,7 @@ namespace Manga_Reader
 			ImportFlag = false;
 			// Every path in this form (.\Configuration, .\Books, .\Scratch) is relative, so the
 			// working directory is pinned to the executable's folder.
-			Directory.SetCurrentDirectory(Application.ExecutablePath.Substring(0,Application.ExecutablePath.LastIndexOf("\\")));
+			Directory.SetCurrentDirectory(Path.GetDirectoryName(Application.ExecutablePath));
 			FullscreenInit = true;
 			TotalVisibleNodes = 0;
 			PictureCapture = false;			
@@ -766,7 +766,8 @@ namespace Manga_Reader
 			switch(toolBar1.Buttons.IndexOf(e.Button))
 			{
 				case 0: //Refresh Tree
-					
+					treeView1.Nodes.Clear();
+					FillTree();
 					break;
 				case 1: //FullScreen View
 					if(FullScreen.cBookName == "")
@@ -1115,7 +1116,7 @@ namespace Manga_Reader
 							if(File.Exists(temp))
 							{
 								Bitmap
-									bmp = new Bitmap(temp);
+									bmp = new Bitmap(Path.GetFullPath(temp));
 								pictureBox1.Image = bmp;
 								pictureBox1.Height = bmp.Height;
 								pictureBox1.Width = bmp.Width;
@@ -1169,7 +1170,7 @@ namespace Manga_Reader
 							if(File.Exists(temp))
 							{
 								Bitmap
-									bmp = new Bitmap(temp);
+									bmp = new Bitmap(Path.GetFullPath(temp));
 								pictureBox1.Image = bmp;
 								pictureBox1.Height = bmp.Height;
 								pictureBox1.Width = bmp.Width;
@@ -1223,7 +1224,7 @@ namespace Manga_Reader
 							Node = Results[0];
 							temp = @".\Books\"+Tree[0]+@"\"+Tree[1]+@"\"+Tree[2]+@"\"+Node.InnerText;
 							Bitmap
-								bmp = new Bitmap(temp);
+								bmp = new Bitmap(Path.GetFullPath(temp));
 							pictureBox1.Image = bmp;
 							pictureBox1.Height = bmp.Height;
 							pictureBox1.Width = bmp.Width;
@@ -1689,7 +1690,7 @@ namespace Manga_Reader
 				temp = @".\Books\"+Tree[0]+@"\"+Tree[1]+@"\"+Tree[2]+@"\"+Node.InnerText;
 				// new Bitmap(path) keeps the file open for as long as the image lives.
 				Bitmap
-					bmp = new Bitmap(temp);
+					bmp = new Bitmap(Path.GetFullPath(temp));
 				scrollx = 0;
 				scrolly = 0;
 				// Every new page starts scrolled to the top and centered horizontally in panel1.
@@ -1818,7 +1819,7 @@ namespace Manga_Reader
 			tempVol = Directory.GetDirectories(sFolder2);
 			// The book name is the last path segment. Example: "D:\Scans\Animal Farm" gives
 			// "Animal Farm", which also becomes the folder under .\Books.
-			XmlTemp.Value = sFolder2.Substring(sFolder2.LastIndexOf("\\")+1,sFolder2.Length - sFolder2.LastIndexOf("\\")-1);
+			XmlTemp.Value = sFolder2.Substring(sFolder2.LastIndexOf(Path.DirectorySeparatorChar)+1,sFolder2.Length - sFolder2.LastIndexOf(Path.DirectorySeparatorChar)-1);
 			Directory.CreateDirectory(@".\Books\"+XmlTemp.Value);
 			QBook = XmlTemp.Value;
 			Book.Attributes.Append(XmlTemp);
@@ -1884,11 +1885,11 @@ namespace Manga_Reader
 							{
 								try
 								{
-									tempFlag = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf("\\")+1,
-										Get_Files[Vol_Cover].Length-Get_Files[Vol_Cover].LastIndexOf("\\")-1);
+									tempFlag = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)+1,
+										Get_Files[Vol_Cover].Length-Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)-1);
 									File.Copy(Get_Files[Vol_Cover],@".\Books\"+QBook+@"\"+tempFlag,true);
-									XmlTemp.Value = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf("\\")+1,
-										Get_Files[Vol_Cover].Length-Get_Files[Vol_Cover].LastIndexOf("\\")-1);
+									XmlTemp.Value = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)+1,
+										Get_Files[Vol_Cover].Length-Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)-1);
 									Progress.IncrementFiles = Tprogress;
 								}
 								//File Already Exists - Will Never Occur 
@@ -1956,12 +1957,12 @@ namespace Manga_Reader
 									if((FileType.ToLower()=="jpg") ||(FileType.ToLower()=="bmp")||
 										(FileType.ToLower()=="png")||(FileType.ToLower()=="gif"))
 									{
-										tempFlag = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf("\\")+1,
-											Get_Files[Vol_Cover].Length-Get_Files[Vol_Cover].LastIndexOf("\\")-1);
+										tempFlag = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)+1,
+											Get_Files[Vol_Cover].Length-Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)-1);
 										string t2 = Get_Files[Vol_Cover];
 										File.Copy(t2,@".\Books\"+QBook+@"\"+QVol+@"\"+tempFlag,true);
-										XmlTemp.Value = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf("\\")+1,
-											Get_Files[Vol_Cover].Length-Get_Files[Vol_Cover].LastIndexOf("\\")-1);
+										XmlTemp.Value = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)+1,
+											Get_Files[Vol_Cover].Length-Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)-1);
 										Progress.IncrementFiles = Tprogress;
 										break;
 									}
@@ -2497,7 +2498,7 @@ namespace Manga_Reader
 			//Fixing the Max Volatermor To The Format Defined for The file
 			//Added to Note 1-
 			ExePath = Application.ExecutablePath;
-			Directory.SetCurrentDirectory(ExePath.Substring(0,ExePath.LastIndexOf("\\")));
+			Directory.SetCurrentDirectory(Path.GetDirectoryName(ExePath));
 
 			try
 			{

@@ -405,7 +405,7 @@ namespace Manga_Reader
 				// give .\Books\X\V1\C2\003.jpg.
 				s = @".\Books\"+ idpath[ 0 ]+@"\"+idpath[1]+@"\"+idpath[2]+@"\"+MyNode.InnerText;
 
-				Bitmap MyBitmap = new Bitmap(s);
+				Bitmap MyBitmap = new Bitmap(System.IO.Path.GetFullPath(s));
 				
                 // The vertical scroll resets to the top for every new page, while the horizontal
                 // offset in scrollx is kept.

@@ -14,6 +14,21 @@ namespace Manga_Reader
 		public Quick_Import()
 		{
 			InitializeComponent();
+			// The handle belongs to the thread that shows the dialog, so a worker's Hide can be
+			// passed back to it.
+			CreateHandle();
+		}
+
+		/// <summary>
+		/// The import workers hide this dialog when they are done; the change is made on the
+		/// dialog's own thread.
+		/// </summary>
+		protected override void SetVisibleCore(bool value)
+		{
+			if(InvokeRequired)
+				BeginInvoke(new MethodInvoker(delegate { Visible = value; }));
+			else
+				base.SetVisibleCore(value);
 		}
 		protected override void Dispose( bool disposing )
 		{

@@ -293,7 +293,7 @@ namespace Manga_Reader
 						//Checks to see if the current FIle is a picture
 						if(PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")) =="jpg" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")) =="bmp" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")) =="png" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")) =="gif")
 						{
-							NamelessNode.Value = PageName.Substring(PageName.LastIndexOf(@"\")+1,(PageName.Length-1) - PageName.LastIndexOf(@"\"));
+							NamelessNode.Value = PageName.Substring(PageName.LastIndexOf(Path.DirectorySeparatorChar)+1,(PageName.Length-1) - PageName.LastIndexOf(Path.DirectorySeparatorChar));
 							//Copy the First Picture in the List to the  new Chapter as the Thumbnail 
 							File.Copy(PageName,System.IO.Directory.GetCurrentDirectory() + "\\Books\\" + this.BookCombo.Text + "\\" + this.VolumeCombo.Text + "\\" + NewChapter.Attributes["Name"].Value + "\\" + NamelessNode.Value ,true);	
 							// Only one thumbnail is taken.
@@ -318,7 +318,7 @@ namespace Manga_Reader
 			foreach(string PageLocation in ChapterNames)
 			{
 				//Sorts thorugh the List to get the File Paths Only
-				ChapterFilename = PageLocation.Substring(PageLocation.LastIndexOf(@"\")+1,(PageLocation.Length-1) - PageLocation.LastIndexOf(@"\"));
+				ChapterFilename = PageLocation.Substring(PageLocation.LastIndexOf(Path.DirectorySeparatorChar)+1,(PageLocation.Length-1) - PageLocation.LastIndexOf(Path.DirectorySeparatorChar));
 				ChapterExtension= ChapterFilename.Substring(ChapterFilename.LastIndexOf(".")+1,ChapterFilename.Length-1-ChapterFilename.LastIndexOf("."));
 				if(ChapterFilename.ToLower()!="thumbs.db")
 				{
