@@ -325,6 +325,7 @@ namespace Manga_Reader
 			// The first root file ending in lower-case jpg, bmp, png or gif becomes the cover,
 			// copied under its own name; Picture stays empty if there is none.
 			Pages = Directory.GetFiles(VolumePath);
+			Array.Sort(Pages);
 			if(Pages.Length > 0)
 			{
 				foreach(string File in Pages)
@@ -343,6 +344,7 @@ namespace Manga_Reader
 			}
 			Temp.Attributes.Append(Temp2);
 			Chapters = Directory.GetDirectories(VolumePath);
+			Array.Sort(Chapters);
 
 
 			Temp2 = BooksDoc.CreateAttribute("TotalChapters");
@@ -373,6 +375,7 @@ namespace Manga_Reader
 				Node2.Attributes.Append(Temp2);
 				Directory.CreateDirectory(Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + None);
 				Pages = Directory.GetFiles(Chap);
+				Array.Sort(Pages);
 				Temp2 = BooksDoc.CreateAttribute("Picture");
 				Temp2.Value = "";
 				if(Pages.Length > 0)

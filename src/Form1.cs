@@ -1817,6 +1817,7 @@ namespace Manga_Reader
 			sFolder2 = ImportFolder.SelectedPath;
 			//Volumes
 			tempVol = Directory.GetDirectories(sFolder2);
+			Array.Sort(tempVol);
 			// The book name is the last path segment. Example: "D:\Scans\Animal Farm" gives
 			// "Animal Farm", which also becomes the folder under .\Books.
 			XmlTemp.Value = sFolder2.Substring(sFolder2.LastIndexOf(Path.DirectorySeparatorChar)+1,sFolder2.Length - sFolder2.LastIndexOf(Path.DirectorySeparatorChar)-1);
@@ -1865,6 +1866,7 @@ namespace Manga_Reader
 				Volume.Attributes.Append(XmlTemp);
 				Directory.CreateDirectory(@".\Books\"+QBook+@"\"+QVol);
 				Get_Files = Directory.GetFiles(Vol);
+				Array.Sort(Get_Files);
 				
 				XmlTemp = BooksDoc.CreateAttribute("Picture");
 				if(Get_Files.Length > 0)
@@ -1912,6 +1914,7 @@ namespace Manga_Reader
 				}
 				Volume.Attributes.Append(XmlTemp);
 				tempChap = Directory.GetDirectories(Vol);	//SubFolders, Or The Chapters
+				Array.Sort(tempChap);
 				XmlTemp = BooksDoc.CreateAttribute("TotalChapters");
 				XmlTemp.Value = Convert.ToString(tempChap.Length);
 				Volume.Attributes.Append(XmlTemp);
@@ -1940,6 +1943,7 @@ namespace Manga_Reader
 					Chapter.Attributes.Append(XmlTemp);
 					Directory.CreateDirectory(@".\Books\"+QBook+@"\"+QVol+@"\"+QChap);
 					Get_Files = Directory.GetFiles(Chap);
+					Array.Sort(Get_Files);
 					XmlTemp = BooksDoc.CreateAttribute("Picture");
 					if(Get_Files.Length > 0)
 					{
@@ -1989,6 +1993,7 @@ namespace Manga_Reader
 
 					//Script Files - All Files Must Be Organized Before This
 					Get_Files = Directory.GetFiles(Chap);
+					Array.Sort(Get_Files);
 					// TotalPages starts as the file count and loses one for each file skipped
 					// below. Example: 12 files including one thumbs.db and one .txt give 10.
 					XmlTemp = BooksDoc.CreateAttribute("TotalPages");

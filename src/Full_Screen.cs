@@ -234,6 +234,17 @@ namespace Manga_Reader
         }
 		#endregion
 
+		/// <summary>
+		/// A modal dialog hidden without a result leaves the other windows disabled under Mono, so
+		/// hiding it also gives it one.
+		/// </summary>
+		protected override void SetVisibleCore(bool value)
+		{
+			if(!value && Modal)
+				DialogResult = DialogResult.Cancel;
+			base.SetVisibleCore(value);
+		}
+
         private void pictureBox2_Click(object sender, System.EventArgs e)
         {
             this.Hide();

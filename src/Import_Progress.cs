@@ -58,8 +58,13 @@ namespace Manga_Reader
 			get {return base.Items_Added;}
 			set
 			{
-				base.Items_Added = value;
-				progressBar1.Value = Math.Min(value,progressBar1.Maximum);
+				if(InvokeRequired)
+					BeginInvoke(new MethodInvoker(delegate { Items_Added = value; }));
+				else
+				{
+					base.Items_Added = value;
+					progressBar1.Value = Math.Min(value,progressBar1.Maximum);
+				}
 			}
 		}
 

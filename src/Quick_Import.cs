@@ -21,14 +21,19 @@ namespace Manga_Reader
 
 		/// <summary>
 		/// The import workers hide this dialog when they are done; the change is made on the
-		/// dialog's own thread.
+		/// dialog's own thread. A modal dialog hidden without a result leaves the other windows
+		/// disabled under Mono, so hiding it also gives it one.
 		/// </summary>
 		protected override void SetVisibleCore(bool value)
 		{
 			if(InvokeRequired)
 				BeginInvoke(new MethodInvoker(delegate { Visible = value; }));
 			else
+			{
+				if(!value && Modal)
+					DialogResult = DialogResult.Cancel;
 				base.SetVisibleCore(value);
+			}
 		}
 		protected override void Dispose( bool disposing )
 		{
@@ -97,8 +102,12 @@ namespace Manga_Reader
 			}
 			set 
 			{
-				// The label text is the only storage for the count.
-				label2.Text=value.ToString();
+				// The label text is the only storage for the count. A worker's count is passed to
+				// the dialog's own thread.
+				if(InvokeRequired)
+					BeginInvoke(new MethodInvoker(delegate { Items_Added = value; }));
+				else
+					label2.Text=value.ToString();
 			}
 		}
 	}

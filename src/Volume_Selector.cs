@@ -278,6 +278,7 @@ namespace Manga_Reader
 			NamelessNode.Value="";
 			
 			ChapterNames= Directory.GetFiles(ChapterLocation.Text);//Get List of Pages in Chapter
+			Array.Sort(ChapterNames);
 
 			// The folder is created before any File.Copy into it; it already existing is not an
 			// error.
@@ -366,6 +367,16 @@ namespace Manga_Reader
 			BooksDoc.Save(Directory.GetCurrentDirectory() + "\\Configuration\\"+ "Books.xml");
 			// Setting Exit is the only signal that the import finished.
 			Status.Exit=true;
+		}
+		/// <summary>
+		/// A modal dialog hidden without a result leaves the other windows disabled under Mono, so
+		/// hiding it also gives it one.
+		/// </summary>
+		protected override void SetVisibleCore(bool value)
+		{
+			if(!value && Modal)
+				DialogResult = DialogResult.Cancel;
+			base.SetVisibleCore(value);
 		}
 		private void BrowseButton_Click(object sender, System.EventArgs e)
 		{
