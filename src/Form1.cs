@@ -1444,10 +1444,10 @@ namespace Manga_Reader
 									}
 									else if(!(treeView1.SelectedNode.Parent == null))
 									{
-										treeView1.SelectedNode = treeView1.SelectedNode.Parent;
+										treeView1.SelectedNode = treeView1.SelectedNode.Parent.Parent;
 										treeView1.SelectedNode = treeView1.SelectedNode.NextNode;
 										if(!(treeView1.SelectedNode.FirstNode == null))
-											treeView1.SelectedNode = treeView1.SelectedNode.FirstNode;
+											treeView1.SelectedNode = treeView1.SelectedNode.FirstNode.FirstNode;
 										treeView1.SelectedNode.Expand();
 									}
 									PictureSelection(CurrentPage,CurrentChapter,CurrentVolume);		
@@ -1589,7 +1589,7 @@ namespace Manga_Reader
 								Selector = List[0];
 								CurrentPage = Convert.ToInt32(Selector.Attributes["TotalPages"].InnerText);
 								MaxPage = CurrentPage;
-								treeView1.SelectedNode= treeView1.SelectedNode.PrevNode;
+								treeView1.SelectedNode= treeView1.SelectedNode.Parent.Parent.PrevNode.LastNode.LastNode;
 								PictureSelection(CurrentPage,CurrentChapter,CurrentVolume);
 							}
 						}
@@ -1676,12 +1676,14 @@ namespace Manga_Reader
 				Results = BooksDoc.SelectNodes(xpath);
 				XmlNode Node = Results[0];
 				Tree[2] = Node.Attributes["Name"].InnerText;
+				MaxPage = Convert.ToInt32(Node.Attributes["TotalPages"].InnerText);
 
 				xpath = "//Book[@Name=\""+Tree[0]+"\"]"+
 					"/Volume[@Number=\""+Tree[1]+"\"]";
 				Results = BooksDoc.SelectNodes(xpath);
 				Node = Results[0];
 				Tree[1] = Node.Attributes["Name"].InnerText;
+				MaxChapter = Convert.ToInt32(Node.Attributes["TotalChapters"].InnerText);
 
 				xpath = "//Book[@Name=\""+Tree[0]+"\"]"+
 					"/Volume[@Name=\""+Tree[1]+"\"]/Chapter[@Name= \""+Tree[2]+"\"]/Page[@Number=\""+Tree[3]+"\"]";

@@ -398,6 +398,7 @@ namespace Manga_Reader
 				n = BooksDoc.SelectNodes(query);
 				MyNode = n[0];
 				idpath[2] = MyNode.Attributes["Name"].InnerText;
+				MaxPage = Convert.ToInt32(MyNode.Attributes["TotalPages"].InnerText);
 
 				// The volume Name now replaces the volume number. From here on, idpath[1] and
 				// idpath[2] hold folder names, not numbers.
@@ -405,6 +406,7 @@ namespace Manga_Reader
 				n = BooksDoc.SelectNodes(query);
 				MyNode = n[0];
 				idpath[1] = MyNode.Attributes["Name"].InnerText;
+				MaxChapter = Convert.ToInt32(MyNode.Attributes["TotalChapters"].InnerText);
 
 				// The page is found by Name for volume and chapter, but by Number for the page.
 				// The page element's text is the image file name inside that chapter folder.
@@ -479,8 +481,8 @@ namespace Manga_Reader
 			CurrentPage = 1;
 			CurrentChapter = CurrentChapter + 1;
 
-			// MaxChapter and MaxVolume come from the properties below and are never recomputed
-			// here. After a volume change, MaxChapter still holds the old volume's count.
+			// MaxChapter is the shown volume's count, kept by PictureSelection; MaxVolume comes
+			// from the property below.
 			if ( CurrentChapter > MaxChapter )
 			{
 				CurrentChapter = 1;
@@ -694,8 +696,7 @@ namespace Manga_Reader
 
                 CurrentPage = CurrentPage + 1;
 
-                // MaxPage is only refreshed on backward moves. Forward moves rely on whatever
-                // value the caller last set through MaximumPage.
+                // MaxPage is the shown chapter's count, kept by PictureSelection.
                 if( CurrentPage > MaxPage )
                 {
                     CurrentChapter = CurrentChapter + 1;
