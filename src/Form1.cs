@@ -782,6 +782,9 @@ namespace Manga_Reader
 							CurrentPage = 1;
 						SetPrefs();
 						FullScreen.ShowDialog();
+						// Under Mono the focus does not come back before ShowDialog returns, so
+						// the flags the dialog set are picked up here.
+						treeView1_GotFocus(this,EventArgs.Empty);
 						FullScreen.Hidden = false;
 					}
 					break;
@@ -808,6 +811,7 @@ namespace Manga_Reader
 					CurrentPage = 1;
 				SetPrefs();
 				FullScreen.ShowDialog();
+				treeView1_GotFocus(this,e);
 				FullScreen.Hidden = false;
 			}
 		}
@@ -980,6 +984,8 @@ namespace Manga_Reader
 					FullScreen.MaximumPage = MaxPage;
 					FullScreen.cBookName = CurrentBookName;
 				}
+				// Only the first call, at startup, loads the last-read book.
+				FullscreenInit = false;
 				//Shows The Current Page of our Current Book
 				if((CurrentBookName != "None")&& (CurrentBookName != ""))
 				{
@@ -2113,6 +2119,7 @@ namespace Manga_Reader
 			ChapterImporter.RomanChapters = RomanChapters;
 			ChapterImporter.RomanVolumes = RomanVolume;
 			ChapterImporter.ShowDialog();
+			treeView1_GotFocus(this,e);
 		}
 
 		/// <summary>
@@ -2377,6 +2384,7 @@ namespace Manga_Reader
 			Settings = new General_Settings();
 			SetPrefs();
 			Settings.ShowDialog();
+			treeView1_GotFocus(this,e);
 			
 		}
 

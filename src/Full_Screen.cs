@@ -221,6 +221,7 @@ namespace Manga_Reader
                                                                           this.pictureBox1,
                                                                           this.panel1});
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.KeyPreview = true;
             this.Name = "Full_Screen";
             this.Text = "Full_Screen";
             this.GotFocus += new System.EventHandler(this.Full_Screen_GotFocus);
