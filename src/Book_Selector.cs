@@ -337,7 +337,7 @@ namespace Manga_Reader
 							|| (File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")) == "gif"))
 						{
 							Temp2.Value = File.Substring(File.LastIndexOf(Path.DirectorySeparatorChar) + 1,File.Length-1 - File.LastIndexOf(Path.DirectorySeparatorChar));
-							System.IO.File.Copy(File,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + Temp2.Value,true);
+							System.IO.File.Copy(File,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Temp2.Value,true);
 							break;
 						}
 				}
@@ -389,7 +389,7 @@ namespace Manga_Reader
 								|| (Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")) == "gif"))
 						{
 							Temp2.Value = Pge.Substring(Pge.LastIndexOf(Path.DirectorySeparatorChar) + 1,Pge.Length-1 - Pge.LastIndexOf(Path.DirectorySeparatorChar));
-							System.IO.File.Copy(Pge,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + None + "\\" + Temp2.Value,true);
+							System.IO.File.Copy(Pge,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + Temp2.Value,true);
 							break;
 						}
 					}
@@ -582,6 +582,17 @@ namespace Manga_Reader
 				}
 			}
 			return Final;
+		}
+
+		/// <summary>
+		/// A modal dialog hidden without a result leaves the other windows disabled under Mono, so
+		/// hiding it also gives it one.
+		/// </summary>
+		protected override void SetVisibleCore(bool value)
+		{
+			if(!value && Modal)
+				DialogResult = DialogResult.Cancel;
+			base.SetVisibleCore(value);
 		}
 
 		/// <summary>

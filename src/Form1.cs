@@ -2109,7 +2109,8 @@ namespace Manga_Reader
 			Importer.ThreadPriority = ThreadLevel;
 			Importer.RomanVolumes = RomanVolume;
 			Importer.RomanChapters = RomanChapters;
-			Importer.Show();
+			Importer.ShowDialog();
+			treeView1_GotFocus(this,e);
 		}
 
 		private void menuItem10_Click(object sender, EventArgs e)

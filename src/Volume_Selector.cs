@@ -295,8 +295,8 @@ namespace Manga_Reader
 						if(PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")) =="jpg" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")) =="bmp" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")) =="png" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")) =="gif")
 						{
 							NamelessNode.Value = PageName.Substring(PageName.LastIndexOf(Path.DirectorySeparatorChar)+1,(PageName.Length-1) - PageName.LastIndexOf(Path.DirectorySeparatorChar));
-							//Copy the First Picture in the List to the  new Chapter as the Thumbnail 
-							File.Copy(PageName,System.IO.Directory.GetCurrentDirectory() + "\\Books\\" + this.BookCombo.Text + "\\" + this.VolumeCombo.Text + "\\" + NewChapter.Attributes["Name"].Value + "\\" + NamelessNode.Value ,true);	
+							//Copy the First Picture in the List to the Volume folder as the Thumbnail, where Form1 looks for it
+							File.Copy(PageName,System.IO.Directory.GetCurrentDirectory() + "\\Books\\" + this.BookCombo.Text + "\\" + this.VolumeCombo.Text + "\\" + NamelessNode.Value ,true);	
 							// Only one thumbnail is taken.
 							break;
 						}
