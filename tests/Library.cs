@@ -147,7 +147,8 @@ public static class Library
 				{
 					Action<Form> Act = Plans[Index].Value;
 					Plans.RemoveAt(Index);
-					Act(Open);
+					// Run after this tick, so that the robot can answer the dialogs it opens.
+					Open.BeginInvoke(new MethodInvoker(delegate { Act(Open); }));
 				}
 			}
 		}
