@@ -2530,6 +2530,7 @@ namespace Manga_Reader
 					MessageBox.Show("This is a XIB File is a Version "+
 						header[0]+"."+header[1]+" File. This Reader Can not Import It",
 						"File Importing Error",MessageBoxButtons.OK,MessageBoxIcon.Information);
+					XIB_Load_Progress.Hide();
 					return;
 				}
 				//XIB
@@ -2686,6 +2687,7 @@ namespace Manga_Reader
 			catch(Exception e)
 			{
 				MessageBox.Show(e.Message,"XIB Import Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
+				XIB_Load_Progress.Hide();
 			}
 		}
 

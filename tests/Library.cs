@@ -22,6 +22,7 @@ public static class Library
 	public static readonly string Dir = Path.GetDirectoryName(Application.ExecutablePath);
 	public static readonly string Source = Path.Combine(Path.GetTempPath(),"Manga_Reader.Tests");
 	public static List<string> Messages = new List<string>();
+	static List<Form> Answered = new List<Form>();
 	static List<KeyValuePair<string,Action<Form>>> Plans = new List<KeyValuePair<string,Action<Form>>>();
 	static Timer Clock;
 
@@ -135,8 +136,12 @@ public static class Library
 			string Name = Open.GetType().Name;
 			if(Name == "MessageBoxForm")
 			{
+				if(Answered.Contains(Open))
+					continue;
+				Answered.Add(Open);
 				Messages.Add((string)Get(Open,"msgbox_text"));
-				Open.Close();
+				// A worker's message box is closed on the worker's thread.
+				Open.BeginInvoke(new MethodInvoker(Open.Close));
 			}
 			else if(Name == "DialogForm")
 				Open.Close();
@@ -148,7 +153,18 @@ public static class Library
 					Action<Form> Act = Plans[Index].Value;
 					Plans.RemoveAt(Index);
 					// Run after this tick, so that the robot can answer the dialogs it opens.
-					Open.BeginInvoke(new MethodInvoker(delegate { Act(Open); }));
+					Open.BeginInvoke(new MethodInvoker(delegate
+					{
+						try
+						{
+							Act(Open);
+						}
+						catch(Exception Error)
+						{
+							Messages.Add(Error.ToString());
+							Open.Close();
+						}
+					}));
 				}
 			}
 		}
