@@ -7,7 +7,7 @@ using Xunit;
 public class ImportTests
 {
 	/// <summary>File > Import > Book on this folder, as the folder dialog would give it.</summary>
-	public static void ImportBook(Form1 Main,string Folder)
+	internal static void ImportBook(Form1 Main,string Folder)
 	{
 		((FolderBrowserDialog)Library.Get(Main,"ImportFolder")).SelectedPath = Folder;
 		Library.Click(Main,"menuItem8_Click");
