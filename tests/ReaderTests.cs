@@ -74,6 +74,25 @@ public class ReaderTests
 	}
 
 	[Fact]
+	public void MouseWheelScrollsThePageOrTheTreeUnderThePointer()
+	{
+		Library.Reset();
+		Library.Book("MyBook",new int[][] {new int[] {1}});
+		Library.Picture(Path.Combine(Library.Dir,"Books","MyBook","Volume I","Chapter I","1.png"),new Size(100,2000));
+		Form1 Main = Library.Start();
+		Library.Select(Main,"MyBook/Volume I/Chapter I/Page 1");
+		Panel Page = (Panel)Library.Get(Main,"panel1");
+		Library.Call(Main,"form_MouseWheel",Main,new MouseEventArgs(MouseButtons.None,0,5,5,-120));
+		Library.Call(Main,"form_MouseWheel",Main,new MouseEventArgs(MouseButtons.None,0,5,5,-120));
+		Library.Call(Main,"form_MouseWheel",Main,new MouseEventArgs(MouseButtons.None,0,5,5,120));
+		Assert.Equal(-20,Page.AutoScrollPosition.Y);
+		Library.Click(Main,"TreeMouse");
+		Library.Call(Main,"form_MouseWheel",Main,new MouseEventArgs(MouseButtons.None,0,5,5,-120));
+		Assert.Equal(-20,Page.AutoScrollPosition.Y);
+		Main.Close();
+	}
+
+	[Fact]
 	public void FullScreenButtonsPageAndEscapeReturnsToThePage()
 	{
 		Library.Reset();
