@@ -233,16 +233,18 @@ namespace Manga_Reader
 		}
 
 		/// <summary>
-		/// Choosing a book lists its volumes, and choosing a volume lists its chapters.
+		/// Choosing a book lists its volumes, and choosing a volume lists its chapters; the lists
+		/// below are emptied first.
 		/// </summary>
 		private void Combo_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			int Level = Array.IndexOf(Combos,sender);
-			Combos[Level+1].Items.Clear();
-			foreach(XmlNode Child in Chosen(Level).SelectNodes("./"+Levels[Level+1]))
-				Combos[Level+1].Items.Add(Child.Attributes["Name"].InnerText);
-			if(Level == 0)
-				ChapterCombo.Items.Clear();
+			for(int Below = Level+1;Below<3;Below++)
+				Combos[Below].Items.Clear();
+			XmlNode Node = Chosen(Level);
+			if(Node != null)
+				foreach(XmlNode Child in Node.SelectNodes("./"+Levels[Level+1]))
+					Combos[Level+1].Items.Add(Child.Attributes["Name"].InnerText);
 		}
 
 		private void BrowseButton_Click(object sender, System.EventArgs e)
