@@ -46,7 +46,6 @@ namespace Manga_Reader
 		/// </summary>
 		public int MaxFiles
 		{
-			get {return progressBar1.Maximum;}
 			set {progressBar1.Maximum = value;}
 		}
 
@@ -70,7 +69,6 @@ namespace Manga_Reader
 
 		public int IncrementFiles
 		{
-			get {return Items_Added;}
 			set {Items_Added = value;}
 		}
 

@@ -189,11 +189,6 @@ public static class Library
 		return ((PropertyInfo)Member).GetValue(Target,null);
 	}
 
-	public static void Set(object Target,string Name,object Value)
-	{
-		((FieldInfo)Find(Target.GetType(),Name)).SetValue(Target,Value);
-	}
-
 	public static object Call(object Target,string Name,params object[] Arguments)
 	{
 		try
@@ -210,11 +205,6 @@ public static class Library
 	public static void Click(object Target,string Handler)
 	{
 		Call(Target,Handler,Target,EventArgs.Empty);
-	}
-
-	public static int Position(Form1 Main,string Counter)
-	{
-		return (int)Get(Main,Counter);
 	}
 
 	public static Size Shown(Form1 Main)

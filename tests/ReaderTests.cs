@@ -112,7 +112,7 @@ public class ReaderTests
 		Library.Click(Main,"menuItem6_Click");
 		Assert.Equal(Library.PageSize(1,1,2),Seen);
 		Assert.Equal(Library.PageSize(1,1,2),Library.Shown(Main));
-		Assert.Equal(2,Library.Position(Main,"CurrentPage"));
+		Assert.Equal(2,(int)Library.Get(Main,"CurrentPage"));
 		Assert.Empty(Library.Messages);
 		Main.Close();
 	}
