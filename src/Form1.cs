@@ -848,8 +848,11 @@ namespace Manga_Reader
 					FillTree();
 					// Expanding then collapsing the top node runs the AfterExpand and
 					// AfterCollapse handlers, which reset the tree height after the rebuild.
-					treeView1.TopNode.Expand();
-					treeView1.TopNode.Collapse();
+					if(treeView1.Nodes.Count > 0)
+					{
+						treeView1.TopNode.Expand();
+						treeView1.TopNode.Collapse();
+					}
 				}
 			}
 			// Must come after the forms above are created.
@@ -2409,8 +2412,7 @@ namespace Manga_Reader
 		{
 			XIB_Load_Progress = new Quick_Import();
 			this.Hide();
-			XIBImport.ShowDialog();
-			if(XIBImport.FileName != "")
+			if(XIBImport.ShowDialog() == DialogResult.OK)
 			{
 				Thread ImportThread = new Thread(new ThreadStart(this.XIB_Import));
 				// The worker reads InputXIBFile, so the path must be set before Start.
@@ -2423,8 +2425,11 @@ namespace Manga_Reader
 				treeView1.Focus();
 				treeView1.Nodes.Clear();
 				FillTree();
-				treeView1.TopNode.Expand();
-				treeView1.TopNode.Collapse();
+				if(treeView1.Nodes.Count > 0)
+				{
+					treeView1.TopNode.Expand();
+					treeView1.TopNode.Collapse();
+				}
 				OpenXIB = false;
 			}
 			else

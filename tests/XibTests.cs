@@ -106,11 +106,17 @@ public class XibTests
 			Writer.Write(3);
 			Writer.Write(new byte[3]);
 		}
+		System.IO.File.Copy(File("Bad.XIB"),File("Empty.XIB"));
+		// Into an empty library the main window comes back with an empty tree.
+		Form1 Started = Library.Start(File("Empty.XIB"));
+		Assert.True(Started.Visible);
+		Assert.Equal("",Library.Tree(Started));
+		Started.Close();
 		Library.Book("MyBook",new int[][] {new int[] {1}});
 		string Before = Library.BooksXml;
-		Form1 Started = Library.Start(File("Bad.XIB"));
-		Assert.Single(Library.Messages);
-		Assert.StartsWith("Entry points outside the Books folder",Library.Messages[0]);
+		Started = Library.Start(File("Bad.XIB"));
+		Assert.Equal(2,Library.Messages.Count);
+		Assert.All(Library.Messages,Message => Assert.StartsWith("Entry points outside the Books folder",Message));
 		Assert.Equal(Before,Library.BooksXml);
 		Assert.False(Directory.Exists(Path.Combine(Library.Dir,"Outside")));
 		Started.Close();
