@@ -2532,9 +2532,12 @@ namespace Manga_Reader
 				if((Form1.UVersion < header[0]) && (Form1.LVersion < header[1]))
 				{
 					//Make Sure Versions Match
-					MessageBox.Show("This is a XIB File is a Version "+
-						header[0]+"."+header[1]+" File. This Reader Can not Import It",
-						"File Importing Error",MessageBoxButtons.OK,MessageBoxIcon.Information);
+					XIB_Load_Progress.Invoke(new MethodInvoker(delegate
+					{
+						MessageBox.Show("This is a XIB File is a Version "+
+							header[0]+"."+header[1]+" File. This Reader Can not Import It",
+							"File Importing Error",MessageBoxButtons.OK,MessageBoxIcon.Information);
+					}));
 					XIB_Load_Progress.Hide();
 					return;
 				}
@@ -2691,7 +2694,13 @@ namespace Manga_Reader
 			}
 			catch(Exception e)
 			{
-				MessageBox.Show(e.Message,"XIB Import Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
+				// The message is shown on the dialog's thread. Under Mono a message box of the
+				// worker's own is disabled by the dialog's ShowDialog if it comes first, and can't
+				// be closed, so the dialog would stay up for good.
+				XIB_Load_Progress.Invoke(new MethodInvoker(delegate
+				{
+					MessageBox.Show(e.Message,"XIB Import Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
+				}));
 				XIB_Load_Progress.Hide();
 			}
 		}

@@ -10,6 +10,7 @@ namespace Manga_Reader
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.Label label2;
 		private System.ComponentModel.Container components = null;
+		private bool Finished;
 
 		public Quick_Import()
 		{
@@ -20,20 +21,34 @@ namespace Manga_Reader
 		}
 
 		/// <summary>
-		/// The import workers hide this dialog when they are done; the change is made on the
-		/// dialog's own thread. A modal dialog hidden without a result leaves the other windows
-		/// disabled under Mono, so hiding it also gives it one.
+		/// The import workers hide this dialog when they are done, at times before ShowDialog has
+		/// shown it, and Mono drops the Hide of a form that is not visible. A worker's Hide is
+		/// passed to the dialog's own thread and, if the dialog is not shown yet, kept until it is.
+		/// </summary>
+		public new void Hide()
+		{
+			if(InvokeRequired)
+				BeginInvoke(new MethodInvoker(delegate { Finished = true; base.Hide(); }));
+			else
+				base.Hide();
+		}
+
+		protected override void OnShown(EventArgs e)
+		{
+			base.OnShown(e);
+			if(Finished)
+				base.Hide();
+		}
+
+		/// <summary>
+		/// A modal dialog hidden without a result leaves the other windows disabled under Mono, so
+		/// hiding it also gives it one.
 		/// </summary>
 		protected override void SetVisibleCore(bool value)
 		{
-			if(InvokeRequired)
-				BeginInvoke(new MethodInvoker(delegate { Visible = value; }));
-			else
-			{
-				if(!value && Modal)
-					DialogResult = DialogResult.Cancel;
-				base.SetVisibleCore(value);
-			}
+			if(!value && Modal)
+				DialogResult = DialogResult.Cancel;
+			base.SetVisibleCore(value);
 		}
 		protected override void Dispose( bool disposing )
 		{

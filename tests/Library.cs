@@ -140,8 +140,9 @@ public static class Library
 					continue;
 				Answered.Add(Open);
 				Messages.Add((string)Get(Open,"msgbox_text"));
-				// A worker's message box is closed on the worker's thread.
-				Open.BeginInvoke(new MethodInvoker(Open.Close));
+				// Answered on its own thread as its OK button answers it: Mono ignores a Close
+				// while the box is disabled or another modal form is the active one.
+				Open.BeginInvoke(new MethodInvoker(delegate { Open.DialogResult = DialogResult.OK; }));
 			}
 			else if(Name == "DialogForm")
 				Open.Close();

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Manga_Reader;
 using Xunit;
@@ -120,5 +121,23 @@ public class XibTests
 		Assert.Equal(Before,Library.BooksXml);
 		Assert.False(Directory.Exists(Path.Combine(Library.Dir,"Outside")));
 		Started.Close();
+	}
+
+	[Fact]
+	public void AWorkerDoneBeforeTheProgressDialogShowsStillEndsIt()
+	{
+		// As XIB_Import hides it when a small file is read before ShowDialog has shown it.
+		Quick_Import Dialog = new Quick_Import();
+		Thread Worker = new Thread(Dialog.Hide);
+		Worker.Start();
+		Worker.Join();
+		bool Stuck = false;
+		System.Windows.Forms.Timer Guard = new System.Windows.Forms.Timer();
+		Guard.Interval = 2000;
+		Guard.Tick += delegate { Stuck = true; Dialog.DialogResult = DialogResult.Cancel; };
+		Guard.Start();
+		Dialog.ShowDialog();
+		Guard.Stop();
+		Assert.False(Stuck);
 	}
 }
