@@ -58,6 +58,8 @@ namespace Manga_Reader
 		#endregion
 
 		int MaxFiles,ThreadLevel;
+		// The choices as button1_Click read them, for the worker, which may not read the controls.
+		string ChosenPath,ChosenBook;
 
 		public Book_Selector()
 		{
@@ -207,6 +209,7 @@ namespace Manga_Reader
 					System.Windows.Forms.MessageBox.Show("Improper Volume Format, Please See Help For More Info", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
 					return;
 				}
+				MaxFiles = 0;
 				foreach(string Chapter in folders)
 				{
 					files = Directory.GetFiles(Chapter);
@@ -231,7 +234,9 @@ namespace Manga_Reader
 			}
 
 			//Setup The Worker To Import The Book
-			Thread a = new Thread(new ThreadStart(ImportVolume));
+			Thread a = new Thread(Status.Guard(new ThreadStart(ImportVolume),"Volume Importing Error"));
+			ChosenPath = VolumePath;
+			ChosenBook = BookSelection.Text;
 			Status.MaxFiles = MaxFiles;
 			switch(ThreadLevel)
 			{
@@ -274,12 +279,12 @@ namespace Manga_Reader
 			bool Unsupported = false;
 
 			string[] Chapters,Pages;
-			string VolumePath = textBox1.Text;
+			string VolumePath = ChosenPath;
 			b = 0;
 			int VolNumber,BookVols;
 			VolNumber = BookVols = 1;
 
-			Book = BookSelection.Text;
+			Book = ChosenBook;
 
 			Volume = VolumePath.Substring(VolumePath.LastIndexOf(Path.DirectorySeparatorChar) + 1,VolumePath.Length-1 - VolumePath.LastIndexOf(Path.DirectorySeparatorChar));
 
@@ -322,7 +327,7 @@ namespace Manga_Reader
 			Temp.Attributes.Append(Temp2);
 			Temp2 = BooksDoc.CreateAttribute("Picture");
 			Temp2.Value = "";
-			// The first root file ending in lower-case jpg, bmp, png or gif becomes the cover,
+			// The first root file ending in jpg, bmp, png or gif, in any case, becomes the cover,
 			// copied under its own name; Picture stays empty if there is none.
 			Pages = Directory.GetFiles(VolumePath);
 			Array.Sort(Pages);
@@ -331,10 +336,10 @@ namespace Manga_Reader
 				foreach(string File in Pages)
 				{
 					if(File.ToLower() != "thumbs.db")
-						if((File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")) == "jpg")
-							|| (File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")) == "bmp")
-							|| (File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")) == "png")
-							|| (File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")) == "gif"))
+						if((File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")).ToLower() == "jpg")
+							|| (File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")).ToLower() == "bmp")
+							|| (File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")).ToLower() == "png")
+							|| (File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")).ToLower() == "gif"))
 						{
 							Temp2.Value = File.Substring(File.LastIndexOf(Path.DirectorySeparatorChar) + 1,File.Length-1 - File.LastIndexOf(Path.DirectorySeparatorChar));
 							System.IO.File.Copy(File,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Temp2.Value,true);
@@ -383,10 +388,10 @@ namespace Manga_Reader
 					foreach(string Pge in Pages)
 					{
 						if(Pge.ToLower() != "thumbs.db")
-							if((Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")) == "jpg")
-								|| (Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")) == "bmp")
-								|| (Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")) == "png")
-								|| (Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")) == "gif"))
+							if((Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")).ToLower() == "jpg")
+								|| (Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")).ToLower() == "bmp")
+								|| (Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")).ToLower() == "png")
+								|| (Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")).ToLower() == "gif"))
 						{
 							Temp2.Value = Pge.Substring(Pge.LastIndexOf(Path.DirectorySeparatorChar) + 1,Pge.Length-1 - Pge.LastIndexOf(Path.DirectorySeparatorChar));
 							System.IO.File.Copy(Pge,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + Temp2.Value,true);
@@ -432,8 +437,9 @@ namespace Manga_Reader
 						catch(Exception Error)
 						{
 							// Stops before BooksDoc is saved, so Books.xml on disk is unchanged
-							// while files already copied stay in place.
-							MessageBox.Show(Error.Message,"Volume Importing Error 01",MessageBoxButtons.OK,MessageBoxIcon.Error);
+							// while files already copied stay in place, and lets the dialog go.
+							Status.ShowMessage(Error.Message,"Volume Importing Error 01",MessageBoxIcon.Error);
+							Status.Exit = true;
 							return;
 						}
 					}

@@ -1130,7 +1130,7 @@ namespace Manga_Reader
 								pictureBox1.Height = bmp.Height;
 								pictureBox1.Width = bmp.Width;
 								pictureBox1.Location = 
-									new Point((panel1.ClientSize.Width-bmp.Width)/2,pictureBox1.Location.Y);
+									new Point(Math.Max(0,(panel1.ClientSize.Width-bmp.Width)/2),pictureBox1.Location.Y);
 							}
 							else
 							{
@@ -1184,7 +1184,7 @@ namespace Manga_Reader
 								pictureBox1.Height = bmp.Height;
 								pictureBox1.Width = bmp.Width;
 								pictureBox1.Location = 
-									new Point((panel1.ClientSize.Width-bmp.Width)/2,pictureBox1.Location.Y);
+									new Point(Math.Max(0,(panel1.ClientSize.Width-bmp.Width)/2),pictureBox1.Location.Y);
 							}
 							else
 							{
@@ -1237,7 +1237,7 @@ namespace Manga_Reader
 							pictureBox1.Image = bmp;
 							pictureBox1.Height = bmp.Height;
 							pictureBox1.Width = bmp.Width;
-							pictureBox1.Location = new Point((panel1.ClientSize.Width-bmp.Width)/2,pictureBox1.Location.Y);
+							pictureBox1.Location = new Point(Math.Max(0,(panel1.ClientSize.Width-bmp.Width)/2),pictureBox1.Location.Y);
 							CurrentBookName = Tree[0];
 							FullScreen.cBookName = CurrentBookName;
 							CurrentPage = Convert.ToInt32(Node.Attributes["Number"].InnerText);
@@ -1392,7 +1392,7 @@ namespace Manga_Reader
 		}
 		private void FormResize(object sender, EventArgs e)
 		{
-			pictureBox1.Location = new Point((panel1.ClientSize.Width - pictureBox1.Image.Width)/2,pictureBox1.Location.Y);
+			pictureBox1.Location = new Point(Math.Max(0,(panel1.ClientSize.Width - pictureBox1.Image.Width)/2),pictureBox1.Location.Y);
 			if((TotalVisibleNodes*17) < panel2.Height)
 			{
 				treeView1.Height = panel2.Height-5;
@@ -1706,10 +1706,14 @@ namespace Manga_Reader
 				scrolly = 0;
 				// Every new page starts scrolled to the top and centered horizontally in panel1.
 				panel1.AutoScrollPosition = new Point(0,0);
+				Image OldImage = pictureBox1.Image;
 				pictureBox1.Image = bmp;
+				if(OldImage != BlankPic)
+					OldImage.Dispose();
 				pictureBox1.Height = bmp.Height;
 				pictureBox1.Width = bmp.Width;
-				pictureBox1.Location = new Point((panel1.ClientSize.Width-bmp.Width)/2,0);
+				// A page wider than panel1 starts at its left edge, where the scroll bar reaches.
+				pictureBox1.Location = new Point(Math.Max(0,(panel1.ClientSize.Width-bmp.Width)/2),0);
 				CurrentBookName = Tree[0];
 				// CurrentPage is read back from the Page node, so the counter follows what was
 				// actually loaded.
@@ -1760,7 +1764,8 @@ namespace Manga_Reader
 
 		private void menuItem8_Click(object sender, EventArgs e)
 		{
-			ImportFolder.ShowDialog();
+			if(ImportFolder.ShowDialog() != DialogResult.OK)
+				return;
 			if(ImportFolder.SelectedPath == "")
 				return;
 			//Validate Directories
@@ -1771,7 +1776,7 @@ namespace Manga_Reader
 				return;
 			Progress = new Import_Progress();
 
-			Thread ProgressThread = new Thread(new ThreadStart(this.BookUpdate));
+			Thread ProgressThread = new Thread(Progress.Guard(new ThreadStart(this.BookUpdate),"Book Importing Error"));
 			Progress.MaxFiles = MaxFiles;
 			// Maps levels 1 to 4 to thread priorities. Any other value leaves the thread at its
 			// default priority.
@@ -1800,8 +1805,12 @@ namespace Manga_Reader
 			ImportFlag = true;
 			FillTree();
 			ImportSync.Enabled = false;
-			treeView1.TopNode.Expand();
-			treeView1.TopNode.Collapse();
+			// A failed first import leaves the tree empty.
+			if(treeView1.Nodes.Count > 0)
+			{
+				treeView1.TopNode.Expand();
+				treeView1.TopNode.Collapse();
+			}
 		}
 
 		/// <summary>
@@ -1882,19 +1891,19 @@ namespace Manga_Reader
 				XmlTemp = BooksDoc.CreateAttribute("Picture");
 				if(Get_Files.Length > 0)
 				{
-					for(int Vol_Cover = 0;Vol_Cover<(Get_Files.Length-1);Vol_Cover+=1)
+					for(int Vol_Cover = 0;Vol_Cover<Get_Files.Length;Vol_Cover+=1)
 					{
 						//Loading Picture File
 						if(Get_Files[Vol_Cover].ToLower() != "thumbs.db")	//Windows Bullshit
 						{
 							if(((Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(".")+1,
-								Get_Files[Vol_Cover].Length-1-Get_Files[Vol_Cover].LastIndexOf("."))=="jpg") ||
+								Get_Files[Vol_Cover].Length-1-Get_Files[Vol_Cover].LastIndexOf(".")).ToLower()=="jpg") ||
 								(Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(".")+1,
-								Get_Files[Vol_Cover].Length-1-Get_Files[Vol_Cover].LastIndexOf("."))=="bmp")||
+								Get_Files[Vol_Cover].Length-1-Get_Files[Vol_Cover].LastIndexOf(".")).ToLower()=="bmp")||
 								(Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(".")+1,
-								Get_Files[Vol_Cover].Length-1-Get_Files[Vol_Cover].LastIndexOf("."))=="png")||
+								Get_Files[Vol_Cover].Length-1-Get_Files[Vol_Cover].LastIndexOf(".")).ToLower()=="png")||
 								(Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(".")+1,
-								Get_Files[Vol_Cover].Length-1-Get_Files[Vol_Cover].LastIndexOf("."))=="gif")))
+								Get_Files[Vol_Cover].Length-1-Get_Files[Vol_Cover].LastIndexOf(".")).ToLower()=="gif")))
 							{
 								try
 								{
@@ -1908,7 +1917,7 @@ namespace Manga_Reader
 								//File Already Exists - Will Never Occur 
 								catch(Exception e)
 								{
-									MessageBox.Show(e.Message,"Critical Error-File Copy 1",MessageBoxButtons.OK,MessageBoxIcon.Error);
+									Progress.ShowMessage(e.Message,"Critical Error-File Copy 1",MessageBoxIcon.Error);
 									goto EagleEagleBreakEagle;
 								}
 								break;
@@ -1961,7 +1970,7 @@ namespace Manga_Reader
 						try
 						{
 							//Search For Cover
-							for(int Vol_Cover = 0;Vol_Cover<(Get_Files.Length-1);Vol_Cover+=1)
+							for(int Vol_Cover = 0;Vol_Cover<Get_Files.Length;Vol_Cover+=1)
 							{
 								//Loading Picture File
 								FileType = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(".")+1,
@@ -1987,8 +1996,8 @@ namespace Manga_Reader
 						//This Can Occur In Certain Minor Malicious Cases
 						catch(Exception e)
 						{
-							MessageBox.Show(e.Message,"Critical Error - File Copy 2",
-								MessageBoxButtons.OK,MessageBoxIcon.Error);
+							Progress.ShowMessage(e.Message,"Critical Error - File Copy 2",
+								MessageBoxIcon.Error);
 							goto EagleEagleBreakEagle;
 						}
 					}
@@ -2046,7 +2055,7 @@ namespace Manga_Reader
 								}
 								catch(Exception e)
 								{
-									MessageBox.Show(e.Message,"Critical Error- File Copy 3",MessageBoxButtons.OK,MessageBoxIcon.Error);
+									Progress.ShowMessage(e.Message,"Critical Error- File Copy 3",MessageBoxIcon.Error);
 									goto EagleEagleBreakEagle;
 								}
 							}
@@ -2099,11 +2108,10 @@ namespace Manga_Reader
 			}			
 			BooksDoc.AppendChild(BooksRoot);
 			BooksDoc.Save(@".\Configuration\Books.xml");
-			Progress.Hide();
 			// A copy failure jumps here. Books.xml is then not saved and the entries built so far
-			// are dropped, while files already copied stay on disk.
+			// are dropped, while files already copied stay on disk; the dialog goes either way.
 			EagleEagleBreakEagle:
-				return;
+				Progress.Hide();
 		}
 
 		private void menuItem9_Click(object sender, EventArgs e)
@@ -2220,6 +2228,7 @@ namespace Manga_Reader
 			try
 			{
 				Path = ImportFolder.SelectedPath;
+				MaxFiles = 0;
 				//Nab the root folder (default book folder)
 				if(Directory.Exists(Path))
 				{//Host Folder
@@ -2521,23 +2530,21 @@ namespace Manga_Reader
 			ExePath = Application.ExecutablePath;
 			Directory.SetCurrentDirectory(Path.GetDirectoryName(ExePath));
 
+			FileStream Reader = null;
 			try
 			{
-				FileStream Reader = new FileStream(SourceFile,FileMode.Open);
+				Reader = new FileStream(SourceFile,FileMode.Open);
 				BinaryReader Buffer = new BinaryReader(Reader);
 				FileStream Scratch;
 				BinaryWriter Risa;
 				Buffer.Read(header,0,header.Length);
 				//Version Check
-				if((Form1.UVersion < header[0]) && (Form1.LVersion < header[1]))
+				if((Form1.UVersion < header[0]) || ((Form1.UVersion == header[0]) && (Form1.LVersion < header[1])))
 				{
 					//Make Sure Versions Match
-					XIB_Load_Progress.Invoke(new MethodInvoker(delegate
-					{
-						MessageBox.Show("This is a XIB File is a Version "+
-							header[0]+"."+header[1]+" File. This Reader Can not Import It",
-							"File Importing Error",MessageBoxButtons.OK,MessageBoxIcon.Information);
-					}));
+					XIB_Load_Progress.ShowMessage("This is a XIB File is a Version "+
+						header[0]+"."+header[1]+" File. This Reader Can not Import It",
+						"File Importing Error",MessageBoxIcon.Information);
 					XIB_Load_Progress.Hide();
 					return;
 				}
@@ -2631,6 +2638,11 @@ namespace Manga_Reader
 								}
 								else
 								{
+									// A page as large as the buffer or larger is copied a buffer at a
+									// time, so that none of its bytes are read as the next page's.
+									for(int Copied = 0;Copied<F1;Copied+=XBuffer)
+										Risa.Write(Buffer.ReadBytes(Math.Min(XBuffer,F1-Copied)));
+									Risa.Close();
 									CFC+=1;
 									XIB_Load_Progress.Items_Added = CFC;
 								}
@@ -2694,14 +2706,13 @@ namespace Manga_Reader
 			}
 			catch(Exception e)
 			{
-				// The message is shown on the dialog's thread. Under Mono a message box of the
-				// worker's own is disabled by the dialog's ShowDialog if it comes first, and can't
-				// be closed, so the dialog would stay up for good.
-				XIB_Load_Progress.Invoke(new MethodInvoker(delegate
-				{
-					MessageBox.Show(e.Message,"XIB Import Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
-				}));
+				XIB_Load_Progress.ShowMessage(e.Message,"XIB Import Error",MessageBoxIcon.Error);
 				XIB_Load_Progress.Hide();
+			}
+			finally
+			{
+				if(Reader != null)
+					Reader.Close();
 			}
 		}
 

@@ -28,6 +28,12 @@ namespace Manga_Reader
 
 		private string CurrentBookName;
 
+		// The page last shown, which ShowLastPage goes back to.
+		private string ShownBook;
+		private int ShownPage;
+		private int ShownChapter;
+		private int ShownVolume;
+
 		private XmlDocument BooksDoc;
 
         private int scrollx;
@@ -310,10 +316,11 @@ namespace Manga_Reader
 
         private void pictureBox6_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
         {
+            // Each wheel notch moves 20 pixels from where the scrollbar is, as in form_MouseWheel.
+            scrollx = -1 * this.panel1.AutoScrollPosition.X;
+            scrolly = -1 * this.panel1.AutoScrollPosition.Y;
             if ( e.Delta > 0 )
             {
-                // Each wheel notch moves 20 pixels. Unlike form_MouseWheel, this handler does not
-                // resync from the scrollbar first, so it continues from the last stored offset.
                 scrolly = scrolly - 20;
                 this.panel1.AutoScrollPosition = new Point( scrollx, scrolly);
             }
@@ -326,6 +333,8 @@ namespace Manga_Reader
 
         private void panel1_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
         {
+            scrollx = -1 * this.panel1.AutoScrollPosition.X;
+            scrolly = -1 * this.panel1.AutoScrollPosition.Y;
             if ( e.Delta > 0 )
             {
                 scrolly = scrolly - 20;
@@ -425,28 +434,53 @@ namespace Manga_Reader
                 // offset in scrollx is kept.
                 scrolly = 0;
                 panel1.AutoScrollPosition = new Point( scrollx, 0 );
+                System.Drawing.Image OldImage = this.pictureBox6.Image;
                 this.pictureBox6.Image = MyBitmap;
+                // The page shown before is let go, and with it its file.
+                if ( OldImage != BlankScreen )
+                    OldImage.Dispose();
                 this.pictureBox6.Height = MyBitmap.Height;
                 this.pictureBox6.Width = MyBitmap.Width;
-                // The picture is centred horizontally in the panel. If the image is wider than the
-                // panel, X goes negative. For example, a panel 1270 wide and an image 1400 wide
-                // give X = -65.
-                pictureBox6.Location = new System.Drawing.Point( (panel1.ClientSize.Width - MyBitmap.Width) / 2, 0);
+                // The picture is centred horizontally in the panel. An image wider than the panel
+                // starts at its left edge, where the scrollbar reaches: a panel 1270 wide and an
+                // image 1400 wide give X = 0.
+                pictureBox6.Location = new System.Drawing.Point( Math.Max(0, (panel1.ClientSize.Width - MyBitmap.Width) / 2), 0);
 
 				this.CurrentBookName = idpath[0];
 				// CurrentPage is reloaded from the catalogue only after a successful load. Chapter
 				// and volume stay as the callers set them.
 				this.CurrentPage = Convert.ToInt32(MyNode.Attributes["Number"].InnerText);
 
+				ShownBook = CurrentBookName;
+				ShownPage = CurrentPage;
+				ShownChapter = tChapter;
+				ShownVolume = tVolume;
 			}
 			catch( ArgumentException )
 			{
 				MessageBox.Show("File I/O Error On ParseLoad", "Serious Error", MessageBoxButtons.OK,MessageBoxIcon.Error);
+				ShowLastPage(tPage, tChapter, tVolume);
 			}
 			catch( Exception ex )
 			{
 				MessageBox.Show(ex.Message, "Serious Error", MessageBoxButtons.OK,MessageBoxIcon.Error);
+				ShowLastPage(tPage, tChapter, tVolume);
 			}			
+		}
+
+		/// <summary>
+		/// After a page fails to load, the position goes back to the page last shown in the same
+		/// book, as the callers' restore blocks mean it to, and that page is loaded again so that
+		/// MaxPage and MaxChapter follow it. Nothing is done when that page is the one that failed.
+		/// </summary>
+		private void ShowLastPage( int tPage, int tChapter, int tVolume )
+		{
+			if ( ShownBook != CurrentBookName || ( tPage == ShownPage && tChapter == ShownChapter && tVolume == ShownVolume ) )
+				return;
+			CurrentPage = ShownPage;
+			CurrentChapter = ShownChapter;
+			CurrentVolume = ShownVolume;
+			PictureSelection(ShownPage, ShownChapter, ShownVolume);
 		}
 
 
@@ -557,11 +591,12 @@ namespace Manga_Reader
 				CurrentVolume = CurrentVolume - 1;
 				
 				// At the very start, the position is left at chapter 1 of volume 1 with page 1,
-				// not at the page that was showing.
+				// not at the page that was showing, and that page is shown.
 				if ( CurrentVolume < 1 )
 				{
 					CurrentVolume = 1;
 					MessageBox.Show("Beginning Reached, Cannot Show Previous", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
+					PictureSelection(CurrentPage, CurrentChapter, CurrentVolume);
 					return;
 				}
 				else

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.ComponentModel;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace Manga_Reader
@@ -31,6 +32,39 @@ namespace Manga_Reader
 				BeginInvoke(new MethodInvoker(delegate { Finished = true; base.Hide(); }));
 			else
 				base.Hide();
+		}
+
+		/// <summary>
+		/// A worker's message, shown on the dialog's thread: under Mono a message box of the
+		/// worker's own is disabled by the dialog's ShowDialog if it comes first, and can't be
+		/// closed, so the dialog would stay up for good.
+		/// </summary>
+		public void ShowMessage(string Text,string Caption,MessageBoxIcon Icon)
+		{
+			Invoke(new MethodInvoker(delegate
+			{
+				MessageBox.Show(Text,Caption,MessageBoxButtons.OK,Icon);
+			}));
+		}
+
+		/// <summary>
+		/// An import worker whose failure is shown and ends the dialog, where an exception left on
+		/// the worker's thread would end the program.
+		/// </summary>
+		public ThreadStart Guard(ThreadStart Import,string Caption)
+		{
+			return delegate
+			{
+				try
+				{
+					Import();
+				}
+				catch(Exception Error)
+				{
+					ShowMessage(Error.Message,Caption,MessageBoxIcon.Error);
+					Hide();
+				}
+			};
 		}
 
 		protected override void OnShown(EventArgs e)

@@ -22,6 +22,8 @@ namespace Manga_Reader
 		private System.Windows.Forms.FolderBrowserDialog Explorer;
 		private int MaxFiles,ItemsAdded,ThreadLevel=1;
 		private bool RomanChapter,RomanVolume,Sucess=false;
+		// The choices as ImportButton_Click read them, for the worker, which may not read the controls.
+		private string BookName,VolumeName,ChapterFolder;
 		private Import_Progress Status;
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Timer timer1;
@@ -167,8 +169,7 @@ namespace Manga_Reader
 				MessageBox.Show("You need to select a Volume","Information",MessageBoxButtons.OK,MessageBoxIcon.Information);
 				return;
 			}
-			// Import reads ChapterLocation.Text again on its worker thread, so the folder must
-			// exist at this point.
+			// Import reads this folder again on its worker thread, so it must exist at this point.
 			if(ChapterLocation.Text=="" ||  !(Directory.Exists(ChapterLocation.Text)))
 			{
 				MessageBox.Show("You need to a Valid Directory","Information",MessageBoxButtons.OK,MessageBoxIcon.Information);
@@ -189,9 +190,12 @@ namespace Manga_Reader
 				MaxFiles--;
 			}
 			Status.MaxFiles=MaxFiles;
-			// The worker thread reads the combo boxes and the shared BooksDoc directly, so it must
-			// start only after every check above has passed.
-			Thread ImportThread = new Thread(new ThreadStart(Import));
+			// The worker thread reads the choices and the shared BooksDoc, so it must start only
+			// after every check above has passed.
+			Thread ImportThread = new Thread(Status.Guard(new ThreadStart(Import),"Chapter Importing Error"));
+			BookName = BookCombo.Text;
+			VolumeName = VolumeCombo.Text;
+			ChapterFolder = ChapterLocation.Text;
 			Status.MaxFiles=MaxFiles;
 			// ThreadLevel 1 to 4 maps from lowest to highest priority; any other value leaves the
 			// thread at Normal priority.
@@ -241,7 +245,7 @@ namespace Manga_Reader
 			string ChapterFilename,ChapterExtension;
 			//Add a + 1 to the end of the Current Chapter Number
 			XmlDocument Books = BooksDoc;
-			SelectedVolume = Books.SelectSingleNode("//Book[@Name=\"" + BookCombo.Text + "\"]/Volume[@Name=\"" + VolumeCombo.Text + "\"]");
+			SelectedVolume = Books.SelectSingleNode("//Book[@Name=\"" + BookName + "\"]/Volume[@Name=\"" + VolumeName + "\"]");
 			 
 			NewChapter = BooksDoc.CreateNode(XmlNodeType.Element,"Chapter","");
 			NamelessNode = BooksDoc.CreateAttribute("Number");
@@ -277,26 +281,26 @@ namespace Manga_Reader
 			NamelessNode = BooksDoc.CreateAttribute("Picture");
 			NamelessNode.Value="";
 			
-			ChapterNames= Directory.GetFiles(ChapterLocation.Text);//Get List of Pages in Chapter
+			ChapterNames= Directory.GetFiles(ChapterFolder);//Get List of Pages in Chapter
 			Array.Sort(ChapterNames);
 
 			// The folder is created before any File.Copy into it; it already existing is not an
 			// error.
-			Directory.CreateDirectory(Directory.GetCurrentDirectory() + "\\Books\\" + this.BookCombo.Text + "\\" + this.VolumeCombo.Text + "\\" + NewChapter.Attributes["Name"].Value);
+			Directory.CreateDirectory(Directory.GetCurrentDirectory() + "\\Books\\" + BookName + "\\" + VolumeName + "\\" + NewChapter.Attributes["Name"].Value);
 			if(ChapterNames.Length!=0)//Can't Find the Thumbnail if there are no Pages
 			{
 				// The first jpg, bmp, png or gif file becomes the Picture attribute and is copied
-				// under its original file name. The match here is case-sensitive.
+				// under its original file name. The match here ignores case.
 				foreach(string PageName in ChapterNames)
 				{
 					if(PageName.ToLower()!="thumbs.db")
 					{
 						//Checks to see if the current FIle is a picture
-						if(PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")) =="jpg" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")) =="bmp" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")) =="png" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")) =="gif")
+						if(PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")).ToLower() =="jpg" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")).ToLower() =="bmp" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")).ToLower() =="png" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")).ToLower() =="gif")
 						{
 							NamelessNode.Value = PageName.Substring(PageName.LastIndexOf(Path.DirectorySeparatorChar)+1,(PageName.Length-1) - PageName.LastIndexOf(Path.DirectorySeparatorChar));
 							//Copy the First Picture in the List to the Volume folder as the Thumbnail, where Form1 looks for it
-							File.Copy(PageName,System.IO.Directory.GetCurrentDirectory() + "\\Books\\" + this.BookCombo.Text + "\\" + this.VolumeCombo.Text + "\\" + NamelessNode.Value ,true);	
+							File.Copy(PageName,System.IO.Directory.GetCurrentDirectory() + "\\Books\\" + BookName + "\\" + VolumeName + "\\" + NamelessNode.Value ,true);	
 							// Only one thumbnail is taken.
 							break;
 						}
@@ -333,7 +337,7 @@ namespace Manga_Reader
 						// Pages are renamed to their sequence number plus the original extension,
 						// e.g. the third image becomes 3.png. Numbers follow the order returned by
 						// GetFiles.
-						File.Copy(PageLocation,System.IO.Directory.GetCurrentDirectory() + @"\Books\" + BookCombo.Text + "\\" + VolumeCombo.Text + "\\" + NewChapter.Attributes["Name"].Value + "\\" + CurrentPage.ToString() + "." + ChapterExtension,true);
+						File.Copy(PageLocation,System.IO.Directory.GetCurrentDirectory() + @"\Books\" + BookName + "\\" + VolumeName + "\\" + NewChapter.Attributes["Name"].Value + "\\" + CurrentPage.ToString() + "." + ChapterExtension,true);
 					
 						NewPage.InnerText=CurrentPage.ToString() + "." + ChapterExtension;
 						NewChapter.AppendChild(NewPage);

@@ -38,7 +38,51 @@ public class ImportTests
 		Assert.Equal(new System.Drawing.Size(40,30),Library.Shown(Main));
 		Library.Select(Main,"Scans/Volume II/Chapter I/Page 1");
 		Assert.Equal(Library.PageSize(2,1,1),Library.Shown(Main));
+		// Cancel in the folder dialog imports nothing, where the last folder was still chosen.
+		string Before = Library.BooksXml;
+		Library.DialogAnswer = DialogResult.Cancel;
+		Library.Click(Main,"menuItem8_Click");
+		Assert.Equal(Before,Library.BooksXml);
 		Assert.Empty(Library.Messages);
+		Main.Close();
+	}
+
+	[Fact]
+	public void ImportFailuresAreShownEndTheProgressDialogAndSaveNothing()
+	{
+		Library.Reset();
+		string Folder = Library.SourceBook("Scans",new int[][] {new int[] {2}});
+		Form1 Main = Library.Start();
+		// A page that can't be read: a book into an empty library, a volume and a chapter.
+		using(File.Open(Path.Combine(Folder,"Vol1","Ch1","p2.png"),FileMode.Open,FileAccess.Read,FileShare.None))
+		{
+			ImportBook(Main,Folder);
+			Assert.True(Main.Visible);
+			Assert.Equal("",Library.Tree(Main));
+			Assert.Equal("<Collection></Collection>",Library.BooksXml);
+			Main.Close();
+			Library.Book("MyBook",new int[][] {new int[] {1}});
+			Main = Library.Start();
+			ImportVolume(Main,Path.Combine(Folder,"Vol1"));
+			Library.When("Volume_Selector",delegate(Form Selector)
+			{
+				((ComboBox)Library.Get(Selector,"BookCombo")).SelectedIndex = 0;
+				((ComboBox)Library.Get(Selector,"VolumeCombo")).SelectedIndex = 0;
+				((TextBox)Library.Get(Selector,"ChapterLocation")).Text = Path.Combine(Folder,"Vol1","Ch1");
+				Library.Click(Selector,"ImportButton_Click");
+			});
+			Library.Click(Main,"menuItem10_Click");
+		}
+		string Before = Library.BooksXml;
+		// A volume folder that can't be made, where a file has its name.
+		Directory.Delete(Path.Combine(Library.Dir,"Books","MyBook","Volume II"),true);
+		File.WriteAllText(Path.Combine(Library.Dir,"Books","MyBook","Volume II"),"x");
+		ImportVolume(Main,Path.Combine(Folder,"Vol1"));
+		Assert.Equal(Before,Library.BooksXml);
+		Assert.Equal("MyBook\nMyBook/Volume I\nMyBook/Volume I/Chapter I\nMyBook/Volume I/Chapter I/Page 1",Library.Tree(Main));
+		Assert.Equal(4,Library.Messages.Count);
+		Assert.All(Library.Messages.GetRange(0,3),Message => Assert.StartsWith("Sharing violation",Message));
+		Assert.Contains("Volume II",Library.Messages[3]);
 		Main.Close();
 	}
 
@@ -60,6 +104,18 @@ public class ImportTests
 		Main.Close();
 	}
 
+	/// <summary>File > Import > Volume of this folder into the first book.</summary>
+	static void ImportVolume(Form1 Main,string Folder)
+	{
+		Library.When("Book_Selector",delegate(Form Selector)
+		{
+			((ComboBox)Library.Get(Selector,"BookSelection")).SelectedIndex = 0;
+			((TextBox)Library.Get(Selector,"textBox1")).Text = Folder;
+			Library.Click(Selector,"button1_Click");
+		});
+		Library.Click(Main,"menuItem9_Click");
+	}
+
 	[Fact]
 	public void ImportVolumeAddsTheNextVolumeToTheChosenBook()
 	{
@@ -67,13 +123,7 @@ public class ImportTests
 		Library.Book("MyBook",new int[][] {new int[] {1}});
 		string Folder = Library.SourceBook("Extra",new int[][] {new int[] {2,1}});
 		Form1 Main = Library.Start();
-		Library.When("Book_Selector",delegate(Form Selector)
-		{
-			((ComboBox)Library.Get(Selector,"BookSelection")).SelectedIndex = 0;
-			((TextBox)Library.Get(Selector,"textBox1")).Text = Path.Combine(Folder,"Vol1");
-			Library.Click(Selector,"button1_Click");
-		});
-		Library.Click(Main,"menuItem9_Click");
+		ImportVolume(Main,Path.Combine(Folder,"Vol1"));
 		Assert.Contains("MyBook/Volume II/Chapter I/Page 2\nMyBook/Volume II/Chapter II\nMyBook/Volume II/Chapter II/Page 1",Library.Tree(Main));
 		Assert.Contains("TotalVolumes=\"2\"",Library.BooksXml);
 		Library.Select(Main,"MyBook/Volume II/Chapter I/Page 2");

@@ -23,8 +23,10 @@ public static class Library
 	public static readonly string Source = Path.Combine(Path.GetTempPath(),"Manga_Reader.Tests");
 	public static List<string> Messages = new List<string>();
 	static List<Form> Answered = new List<Form>();
+	static Dictionary<Form,DateTime> Waiting = new Dictionary<Form,DateTime>();
 	static List<KeyValuePair<string,Action<Form>>> Plans = new List<KeyValuePair<string,Action<Form>>>();
 	static Timer Clock;
+	public static DialogResult DialogAnswer;
 
 	public const string Settings = "<Settings><Window><Book>None</Book></Window><Full><Mode>Button</Mode>" +
 		"<Mouse>True</Mouse><Esc>True</Esc></Full><General><Buffer>8</Buffer><Thread>Normal</Thread>" +
@@ -44,6 +46,8 @@ public static class Library
 		File.WriteAllText(Path.Combine(Dir,"Configuration/Settings.xml"),Settings);
 		Messages.Clear();
 		Plans.Clear();
+		Waiting.Clear();
+		DialogAnswer = DialogResult.OK;
 		if(Clock == null)
 		{
 			Clock = new Timer();
@@ -124,8 +128,8 @@ public static class Library
 	}
 
 	/// <summary>
-	/// Message boxes are read and closed, Mono's folder and file dialogs are cancelled (the test
-	/// has set their path), and the planned forms are worked.
+	/// Message boxes are read and closed, Mono's folder and file dialogs are given DialogAnswer
+	/// (the test has set their path), and the planned forms are worked.
 	/// </summary>
 	static void Tick(object sender,EventArgs e)
 	{
@@ -134,7 +138,20 @@ public static class Library
 			if(!Open.Visible)
 				continue;
 			string Name = Open.GetType().Name;
-			if(Name == "MessageBoxForm")
+			if(Open is Quick_Import)
+			{
+				// A progress dialog that no worker ends is ended here, so that the test fails
+				// instead of hanging.
+				if(!Waiting.ContainsKey(Open))
+					Waiting[Open] = DateTime.Now;
+				else if(DateTime.Now-Waiting[Open] > TimeSpan.FromSeconds(10))
+				{
+					Messages.Add("Stuck: "+Name);
+					Waiting.Remove(Open);
+					Open.DialogResult = DialogResult.Cancel;
+				}
+			}
+			else if(Name == "MessageBoxForm")
 			{
 				if(Answered.Contains(Open))
 					continue;
@@ -145,7 +162,7 @@ public static class Library
 				Open.BeginInvoke(new MethodInvoker(delegate { Open.DialogResult = DialogResult.OK; }));
 			}
 			else if(Name == "DialogForm")
-				Open.Close();
+				Open.DialogResult = DialogAnswer;
 			else
 			{
 				int Index = Plans.FindIndex(Plan => Plan.Key == Name);

@@ -36,6 +36,10 @@ public class ReaderTests
 		Assert.Equal(new Size(50,60),Library.Shown(Main));
 		Library.Select(Main,"MyBook/Volume II/Chapter I/Page 2");
 		Assert.Equal(Library.PageSize(2,1,2),Library.Shown(Main));
+		// A page wider than the pane starts at its left edge, where the scroll bar reaches.
+		Library.Picture(Path.Combine(Library.Dir,"Books","MyBook","Volume II","Chapter I","1.png"),new Size(2000,100));
+		Library.Select(Main,"MyBook/Volume II/Chapter I/Page 1");
+		Assert.Equal(0,((PictureBox)Library.Get(Main,"pictureBox1")).Left);
 		Assert.Empty(Library.Messages);
 		Main.Close();
 	}
@@ -97,12 +101,18 @@ public class ReaderTests
 	{
 		Library.Reset();
 		Library.Book("MyBook",new int[][] {new int[] {3,2}});
+		Library.Picture(Path.Combine(Library.Dir,"Books","MyBook","Volume I","Chapter II","1.png"),new Size(2000,100));
 		Form1 Main = Library.Start();
 		Library.Select(Main,"MyBook/Volume I/Chapter I/Page 1");
 		Size Seen = Size.Empty;
+		Image Opened = null;
+		int WideLeft = -1;
 		Library.When("Full_Screen",delegate(Form Screen)
 		{
-			Library.Click(Screen,"pictureBox5_Click");	// next chapter: II, page 1
+			PictureBox Page = (PictureBox)Library.Get(Screen,"pictureBox6");
+			Opened = Page.Image;
+			Library.Click(Screen,"pictureBox5_Click");	// next chapter: II, page 1, wider than the screen
+			WideLeft = Page.Left;
 			Library.Click(Screen,"pictureBox1_Click");	// next page: II, 2
 			Library.Click(Screen,"pictureBox4_Click");	// previous chapter: I, 1
 			Library.Click(Screen,"pictureBox1_Click");	// next page: I, 2
@@ -113,7 +123,30 @@ public class ReaderTests
 		Assert.Equal(Library.PageSize(1,1,2),Seen);
 		Assert.Equal(Library.PageSize(1,1,2),Library.Shown(Main));
 		Assert.Equal(2,(int)Library.Get(Main,"CurrentPage"));
+		Assert.Equal(0,WideLeft);
+		// The pages turned past are let go.
+		Assert.Throws<ArgumentException>(() => Opened.Width);
 		Assert.Empty(Library.Messages);
+		Main.Close();
+	}
+
+	[Fact]
+	public void FullScreenGoesBackFromAPageThatFailsToLoad()
+	{
+		Library.Reset();
+		Library.Book("MyBook",new int[][] {new int[] {3}});
+		File.Delete(Path.Combine(Library.Dir,"Books","MyBook","Volume I","Chapter I","2.png"));
+		Form1 Main = Library.Start();
+		Library.Select(Main,"MyBook/Volume I/Chapter I/Page 1");
+		Library.When("Full_Screen",delegate(Form Screen)
+		{
+			Library.Click(Screen,"pictureBox1_Click");	// next page: 2 is missing
+			Library.Call(Screen,"Full_Screen_KeyDown",Screen,new KeyEventArgs(Keys.Escape));
+		});
+		Library.Click(Main,"menuItem6_Click");
+		Assert.Equal(new string[] {"File I/O Error On ParseLoad"},Library.Messages.ToArray());
+		Assert.Equal(1,(int)Library.Get(Main,"CurrentPage"));
+		Assert.Equal(Library.PageSize(1,1,1),Library.Shown(Main));
 		Main.Close();
 	}
 

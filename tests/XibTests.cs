@@ -34,6 +34,10 @@ public class XibTests
 	{
 		Library.Reset();
 		Library.Book("MyBook",new int[][] {new int[] {2,1},new int[] {1}});
+		// A page larger than the 4 MB buffer of an import at start.
+		byte[] Large = new byte[4*1024*1024+100];
+		new Random(1).NextBytes(Large);
+		System.IO.File.WriteAllBytes(Path.Combine(Library.Dir,"Books","MyBook","Volume I","Chapter II","1.png"),Large);
 		Form1 Main = Library.Start();
 		string Tree = Library.Tree(Main);
 		Export(Main,12,File("MyBook.XIB"),0);
@@ -44,6 +48,7 @@ public class XibTests
 		// Given on the command line, as Main passes it.
 		Main = Library.Start(File("MyBook.XIB"));
 		Assert.Equal(Tree,Library.Tree(Main));
+		Assert.Equal(Large,System.IO.File.ReadAllBytes(Path.Combine(Library.Dir,"Books","MyBook","Volume I","Chapter II","1.png")));
 		Assert.Equal(Page,System.IO.File.ReadAllBytes(Path.Combine(Library.Dir,"Books","MyBook","Volume II","Chapter I","1.png")));
 		Library.Select(Main,"MyBook/Volume I/Chapter I/Page 2");
 		Assert.Equal(Library.PageSize(1,1,2),Library.Shown(Main));
