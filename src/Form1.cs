@@ -1307,7 +1307,6 @@ namespace Manga_Reader
 				XmlNodeList ChildList;
 				XmlNodeList Vol,Chap,Pages;
 				TreeNode TN,TN1,TN2,TN3;
-				XmlNode Section;
 				ChildList = BooksRoot.SelectNodes("//Collection/Book");
 				if(ChildList == null)
 					return true;
@@ -1462,7 +1461,7 @@ namespace Manga_Reader
 									PictureSelection(CurrentPage,CurrentChapter,CurrentVolume);		
 								}
 							}
-							catch(Exception e)
+							catch(Exception)
 							{
 								MessageBox.Show("Error Occured in Volume Advance",
 									"Serious Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
@@ -1493,7 +1492,7 @@ namespace Manga_Reader
 								}
 								PictureSelection(CurrentPage,CurrentChapter,CurrentVolume);
 							}
-							catch(Exception e)
+							catch(Exception)
 							{
 								MessageBox.Show("Error Occured in Chapter Advance",
 									"Serious Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
@@ -1524,7 +1523,7 @@ namespace Manga_Reader
 							}
 							PictureSelection(CurrentPage,CurrentChapter,CurrentVolume);
 						}
-						catch(Exception e)
+						catch(Exception)
 						{
 							MessageBox.Show("Error Occured in Page Advance",
 								"Serious Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
@@ -1822,25 +1821,25 @@ namespace Manga_Reader
 		private void BookUpdate()
 		{
 			bool SFlag = false;
-			string FileType,FileName,QBook,QVol,QChap,sFolder2,tempFlag;
+			string FileType,FileName,QBook,QVol,QChap,SourceFolder,CoverName;
 			string[] tempVol,tempChap,Get_Files;
-			XmlNode Book,Volume,Chapter,Page,Located;
+			XmlNode Book,Volume,Chapter,Page;
 			XmlElement BooksRoot;
 			XmlAttribute XmlTemp;
-			Guid Buzz = Guid.NewGuid();
+			Guid BookUID = Guid.NewGuid();
 			BooksRoot = BooksDoc.DocumentElement;
 			int Tprogress =0;
 			//Adding a book to the collection
 			Book = BooksDoc.CreateNode(XmlNodeType.Element,"Book","");
 			XmlTemp = BooksDoc.CreateAttribute("Name");
 			//File Location
-			sFolder2 = ImportFolder.SelectedPath;
+			SourceFolder = ImportFolder.SelectedPath;
 			//Volumes
-			tempVol = Directory.GetDirectories(sFolder2);
+			tempVol = Directory.GetDirectories(SourceFolder);
 			Array.Sort(tempVol);
 			// The book name is the last path segment. Example: "D:\Scans\Animal Farm" gives
 			// "Animal Farm", which also becomes the folder under .\Books.
-			XmlTemp.Value = sFolder2.Substring(sFolder2.LastIndexOf(Path.DirectorySeparatorChar)+1,sFolder2.Length - sFolder2.LastIndexOf(Path.DirectorySeparatorChar)-1);
+			XmlTemp.Value = SourceFolder.Substring(SourceFolder.LastIndexOf(Path.DirectorySeparatorChar)+1,SourceFolder.Length - SourceFolder.LastIndexOf(Path.DirectorySeparatorChar)-1);
 			Directory.CreateDirectory(@".\Books\"+XmlTemp.Value);
 			QBook = XmlTemp.Value;
 			Book.Attributes.Append(XmlTemp);
@@ -1849,7 +1848,7 @@ namespace Manga_Reader
 			Book.Attributes.Append(XmlTemp);	
 			XmlTemp = BooksDoc.CreateAttribute("UID");
 			//Maybe Just Trim A Little Bit? Nit.
-			XmlTemp.Value = Buzz.ToString();
+			XmlTemp.Value = BookUID.ToString();
 			Book.Attributes.Append(XmlTemp);
 			XmlTemp = BooksDoc.CreateAttribute("TotalVolumes");
 			// TotalVolumes counts every subfolder of the chosen folder.
@@ -1857,8 +1856,8 @@ namespace Manga_Reader
 			Book.Attributes.Append(XmlTemp);
 			//Loading Sequence
 			//Loading The Selected Folder Into the Directory Structure
-			int WriteCounter,ChapCount,VolCount, VolCount2;
-			ChapCount = VolCount = VolCount2 = WriteCounter = 0;
+			int WriteCounter,ChapCount,VolCount;
+			ChapCount = VolCount = WriteCounter = 0;
 			//Re-Adding Same Format To Large File Size
 			
 			foreach(string Vol in tempVol)
@@ -1907,9 +1906,9 @@ namespace Manga_Reader
 							{
 								try
 								{
-									tempFlag = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)+1,
+									CoverName = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)+1,
 										Get_Files[Vol_Cover].Length-Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)-1);
-									File.Copy(Get_Files[Vol_Cover],@".\Books\"+QBook+@"\"+tempFlag,true);
+									File.Copy(Get_Files[Vol_Cover],@".\Books\"+QBook+@"\"+CoverName,true);
 									XmlTemp.Value = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)+1,
 										Get_Files[Vol_Cover].Length-Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)-1);
 									Progress.IncrementFiles = Tprogress;
@@ -1918,7 +1917,7 @@ namespace Manga_Reader
 								catch(Exception e)
 								{
 									Progress.ShowMessage(e.Message,"Critical Error-File Copy 1",MessageBoxIcon.Error);
-									goto EagleEagleBreakEagle;
+									goto EndOfImport;
 								}
 								break;
 							}
@@ -1942,22 +1941,22 @@ namespace Manga_Reader
 				foreach(string Chap in tempChap)
 				{
 					//ChapterLoop - Write Chapter To Storage
-					VolCount2+=1;
+					ChapCount+=1;
 					Chapter = BooksDoc.CreateNode(XmlNodeType.Element,"Chapter","");
 					XmlTemp = BooksDoc.CreateAttribute("Number");
-					XmlTemp.Value = VolCount2.ToString();
+					XmlTemp.Value = ChapCount.ToString();
 					Chapter.Attributes.Append(XmlTemp);
 					XmlTemp = BooksDoc.CreateAttribute("Name");
 					//Roman Number System
 					if(RomanChapters)
 					{
 						//Writing
-						XmlTemp.Value = "Chapter "+RomanNumber(VolCount2);
+						XmlTemp.Value = "Chapter "+RomanNumber(ChapCount);
 						QChap = XmlTemp.Value;
 					}
 					else
 					{
-						XmlTemp.Value = "Chapter "+VolCount2.ToString();
+						XmlTemp.Value = "Chapter "+ChapCount.ToString();
 						QChap = XmlTemp.Value;
 					}
 					Chapter.Attributes.Append(XmlTemp);
@@ -1970,23 +1969,22 @@ namespace Manga_Reader
 						try
 						{
 							//Search For Cover
-							for(int Vol_Cover = 0;Vol_Cover<Get_Files.Length;Vol_Cover+=1)
+							for(int Chap_Cover = 0;Chap_Cover<Get_Files.Length;Chap_Cover+=1)
 							{
 								//Loading Picture File
-								FileType = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(".")+1,
-									Get_Files[Vol_Cover].Length-1-Get_Files[Vol_Cover].LastIndexOf("."));
-								if(Get_Files[Vol_Cover] != "thumbs.db")	//Windows Bullshit
+								FileType = Get_Files[Chap_Cover].Substring(Get_Files[Chap_Cover].LastIndexOf(".")+1,
+									Get_Files[Chap_Cover].Length-1-Get_Files[Chap_Cover].LastIndexOf("."));
+								if(Get_Files[Chap_Cover] != "thumbs.db")	//Windows Bullshit
 								{
 									
 									if((FileType.ToLower()=="jpg") ||(FileType.ToLower()=="bmp")||
 										(FileType.ToLower()=="png")||(FileType.ToLower()=="gif"))
 									{
-										tempFlag = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)+1,
-											Get_Files[Vol_Cover].Length-Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)-1);
-										string t2 = Get_Files[Vol_Cover];
-										File.Copy(t2,@".\Books\"+QBook+@"\"+QVol+@"\"+tempFlag,true);
-										XmlTemp.Value = Get_Files[Vol_Cover].Substring(Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)+1,
-											Get_Files[Vol_Cover].Length-Get_Files[Vol_Cover].LastIndexOf(Path.DirectorySeparatorChar)-1);
+										CoverName = Get_Files[Chap_Cover].Substring(Get_Files[Chap_Cover].LastIndexOf(Path.DirectorySeparatorChar)+1,
+											Get_Files[Chap_Cover].Length-Get_Files[Chap_Cover].LastIndexOf(Path.DirectorySeparatorChar)-1);
+										File.Copy(Get_Files[Chap_Cover],@".\Books\"+QBook+@"\"+QVol+@"\"+CoverName,true);
+										XmlTemp.Value = Get_Files[Chap_Cover].Substring(Get_Files[Chap_Cover].LastIndexOf(Path.DirectorySeparatorChar)+1,
+											Get_Files[Chap_Cover].Length-Get_Files[Chap_Cover].LastIndexOf(Path.DirectorySeparatorChar)-1);
 										Progress.IncrementFiles = Tprogress;
 										break;
 									}
@@ -1998,7 +1996,7 @@ namespace Manga_Reader
 						{
 							Progress.ShowMessage(e.Message,"Critical Error - File Copy 2",
 								MessageBoxIcon.Error);
-							goto EagleEagleBreakEagle;
+							goto EndOfImport;
 						}
 					}
 					else
@@ -2019,16 +2017,13 @@ namespace Manga_Reader
 					XmlTemp = BooksDoc.CreateAttribute("TotalPages");
 					XmlTemp.Value = Convert.ToString(Get_Files.Length);
 					
-					int Total_Pages = Get_Files.Length;
 					Chapter.Attributes.Append(XmlTemp);
-					string Number = "";
 					foreach(string Coll in Get_Files)
 					{
 						FileName = Coll.ToLower();
 						// The extension is the text after the last dot, with its case kept.
 						// Example: "scan_007.PNG" gives "PNG".
 						FileType = Coll.Substring(Coll.LastIndexOf(".")+1,Coll.Length-1-Coll.LastIndexOf("."));
-						Number = "";
 						if(FileName.IndexOf("thumbs.db") == -1)	//Windows Bullshit
 						{
 							if((FileType.ToLower()=="jpg") ||(FileType.ToLower()=="bmp") ||
@@ -2043,20 +2038,20 @@ namespace Manga_Reader
 									WriteCounter+=1;
 									Page = BooksDoc.CreateNode(XmlNodeType.Element,"Page","");
 									XmlTemp = BooksDoc.CreateAttribute("Number");
-									XmlTemp.Value = Number + WriteCounter.ToString();
+									XmlTemp.Value = WriteCounter.ToString();
 									Page.Attributes.Append(XmlTemp);
 									FileName = Directory.GetCurrentDirectory()+@"\Books\"+QBook+@"\"+QVol+@"\"+QChap+
-										@"\"+Number+WriteCounter.ToString()+"."+FileType;
+										@"\"+WriteCounter.ToString()+"."+FileType;
 									File.Copy(Coll,FileName,true);
 									Tprogress+=1;
 									Progress.IncrementFiles = Tprogress;
-									Page.InnerText =Number+WriteCounter.ToString()+"."+FileType;
+									Page.InnerText =WriteCounter.ToString()+"."+FileType;
 									Chapter.AppendChild(Page);
 								}
 								catch(Exception e)
 								{
 									Progress.ShowMessage(e.Message,"Critical Error- File Copy 3",MessageBoxIcon.Error);
-									goto EagleEagleBreakEagle;
+									goto EndOfImport;
 								}
 							}
 							else
@@ -2078,7 +2073,7 @@ namespace Manga_Reader
 					Volume.AppendChild(Chapter);
 				}
 				//Reset Chapter Counter For Next - TEMP
-				VolCount2 = 0;
+				ChapCount = 0;
 				Book.AppendChild(Volume);
 			}
 			// Keeps Book elements in ordinal Name order. A name equal to an existing one is
@@ -2110,7 +2105,7 @@ namespace Manga_Reader
 			BooksDoc.Save(@".\Configuration\Books.xml");
 			// A copy failure jumps here. Books.xml is then not saved and the entries built so far
 			// are dropped, while files already copied stay on disk; the dialog goes either way.
-			EagleEagleBreakEagle:
+			EndOfImport:
 				Progress.Hide();
 		}
 
@@ -2223,7 +2218,7 @@ namespace Manga_Reader
 		private bool DirValidation()
 		{
 			bool Validate;
-			string[]  Selection,Collection,Files;
+			string[]  Selection,Collection,Chapters;
 			string Path;
 			try
 			{
@@ -2245,8 +2240,8 @@ namespace Manga_Reader
 						foreach(string Vol in Selection)
 						{
 							//Verifies Volumes
-							Files = Directory.GetDirectories(Vol);//Chapters
-							if(Files.Length == 0)
+							Chapters = Directory.GetDirectories(Vol);//Chapters
+							if(Chapters.Length == 0)
 							{
 								//Imporper Book Format, Reason 2
 								MessageBox.Show("Improper Book Format, Please See Help For More Info","Information",
@@ -2259,7 +2254,7 @@ namespace Manga_Reader
 							else
 							{
 								//Or you could go overboard :D
-								foreach(string Chap in Files)
+								foreach(string Chap in Chapters)
 								{
 									//Verifies for Chapters
 									Collection = Directory.GetFiles(Chap);//Pages
