@@ -293,7 +293,7 @@ namespace Manga_Reader
 
 		private static void WriteXIB(XmlNode Book,string FileName)
 		{
-			byte[] header = new byte[128];
+			byte[] header = new byte[Form1.UHeader];
 			header[0] = Form1.UVersion;
 			header[1] = Form1.LVersion;
 			header[2] = Form1.UHeader;

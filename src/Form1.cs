@@ -52,7 +52,7 @@ namespace Manga_Reader
 		private System.Windows.Forms.MenuItem menuItem19;
 		private System.Windows.Forms.MenuItem menuItem20;
 		private System.Windows.Forms.MenuItem menuItem22;
-		private Export_Volume Volmue_Export;
+		private Export_Volume Volume_Export;
 
 		////////////////////////////////////////////////////
 		///***** Additional File Header Information **********
@@ -1667,13 +1667,11 @@ namespace Manga_Reader
 			FullScreen.CVolume = tVolume;
 			//*****
 			string temp,xpath;
-			string prepath = "";
 			// Tree starts as [book, volume number, chapter number, page number]. Example: "Animal
 			// Farm", 2, 3, 5 gives ["Animal Farm","2","3","5"].
 			string[] Tree = (CurrentBookName+"/"+tVolume.ToString()+"/"+tChapter.ToString()
-				+"/"+prepath+tPage.ToString()).Replace("Page ","").Split('/');
+				+"/"+tPage.ToString()).Replace("Page ","").Split('/');
 			XmlNodeList Results ;
-			int level = Tree.Length;
 			try
 			{
 				// The chapter lookup runs first because it still needs Tree[1] as the volume
@@ -2487,8 +2485,8 @@ namespace Manga_Reader
 
 		private void menuItem13_Click(object sender, EventArgs e)
 		{
-			Volmue_Export = new Export_Volume();
-			Volmue_Export.ShowDialog();
+			Volume_Export = new Export_Volume();
+			Volume_Export.ShowDialog();
 		}
 
 		/// <summary>
@@ -2503,15 +2501,14 @@ namespace Manga_Reader
 		{
 			string ChapterPath,SourceFile,ExePath;
 			byte[] header;
-			byte[] Buff2;
-			int F1 = 0;
-			int GFB =0;
-			int CFC = 0;
-			bool ChapFound,VolFound;
-			ChapFound = VolFound = false;
+			byte[] Buff;
+			int Length = 0;
+			int PagesCopied = 0;
+			bool BookFound,VolFound;
+			BookFound = VolFound = false;
 			//Header Is 128 Bytes, 
-			header = new byte[128];
-			Buff2 = new byte[XBuffer];
+			header = new byte[UHeader];
+			Buff = new byte[XBuffer];
 			//Do Not Read Header
 
 			//Import Export Rewritten From Scratch
@@ -2520,8 +2517,6 @@ namespace Manga_Reader
 			//Is Possible Later, TBA
 			SourceFile = InputXIBFile;
 
-			//Fixing the Max Volatermor To The Format Defined for The file
-			//Added to Note 1-
 			ExePath = Application.ExecutablePath;
 			Directory.SetCurrentDirectory(Path.GetDirectoryName(ExePath));
 
@@ -2531,7 +2526,7 @@ namespace Manga_Reader
 				Reader = new FileStream(SourceFile,FileMode.Open);
 				BinaryReader Buffer = new BinaryReader(Reader);
 				FileStream Scratch;
-				BinaryWriter Risa;
+				BinaryWriter Writer;
 				Buffer.Read(header,0,header.Length);
 				//Version Check
 				if((Form1.UVersion < header[0]) || ((Form1.UVersion == header[0]) && (Form1.LVersion < header[1])))
@@ -2545,51 +2540,50 @@ namespace Manga_Reader
 				}
 				//XIB
 				Scratch = new FileStream(@".\Scratch\temp.xml",FileMode.Create);
-				Risa = new BinaryWriter(Scratch);
+				Writer = new BinaryWriter(Scratch);
 				//Start Reading File
 				//Only Cost of Files is Performance not File Availability
-				F1 = Buffer.ReadInt32();
-				if(F1 < Buff2.Length)
+				Length = Buffer.ReadInt32();
+				if(Length < Buff.Length)
 				{
-					Buff2 = Buffer.ReadBytes(F1);
-					GFB = F1;
-					Risa.Write(Buff2,0,GFB);
+					Buff = Buffer.ReadBytes(Length);
+					Writer.Write(Buff,0,Length);
 				}
-				Risa.Close();
+				Writer.Close();
 				XmlDocument XML_EX= new XmlDocument();
 				// With no resolver, DTDs and external entities named in the embedded XML are not
 				// fetched while loading.
 				XML_EX.XmlResolver = null;
 				XML_EX.Load(@".\Scratch\temp.xml");
-				XmlNodeList xpath,xpath3,xpath2,xpath4;
-				xpath = XML_EX.SelectNodes("//Book");
+				XmlNodeList Books,Volumes,Chapters,Pages;
+				Books = XML_EX.SelectNodes("//Book");
 				XmlElement BooksRoot = BooksDoc.DocumentElement;
-				foreach(XmlNode Book in xpath)
+				foreach(XmlNode Book in Books)
 				{
 				
-					// From here on ChapFound records whether the book already exists in the
-					// library, and InxChk is that existing Book node.
-					XmlNode InxChk = BooksDoc.SelectSingleNode("//Book[@Name=\""+Book.Attributes["Name"].InnerText+"\"]");
-					if(InxChk == null)
+					// BookFound records whether the book already exists in the library, and
+					// ExistingBook is that existing Book node.
+					XmlNode ExistingBook = BooksDoc.SelectSingleNode("//Book[@Name=\""+Book.Attributes["Name"].InnerText+"\"]");
+					if(ExistingBook == null)
 					{
 						Directory.CreateDirectory(InBooksFolder(@".\Books\"+Book.Attributes["Name"].InnerText));
-						ChapFound = false;
+						BookFound = false;
 					}
 					else
-						ChapFound = true;
+						BookFound = true;
 					
 
 					//Moves On to the Next and So On...
-					xpath3 = Book.SelectNodes("./Volume");
+					Volumes = Book.SelectNodes("./Volume");
 					
-					foreach(XmlNode Volume in xpath3)
+					foreach(XmlNode Volume in Volumes)
 					{
-						XmlNode Root = BooksDoc.SelectSingleNode("//Book[@Name=\""+Book.Attributes["Name"].InnerText+
+						XmlNode ExistingVolume = BooksDoc.SelectSingleNode("//Book[@Name=\""+Book.Attributes["Name"].InnerText+
 							"\"]/Volume[@Name=\""+Volume.Attributes["Name"].InnerText+"\"]");
 
-						// VolFound records whether the volume already exists under this book; Root
-						// is then that existing Volume node.
-						if(Root == null)
+						// VolFound records whether the volume already exists under this book;
+						// ExistingVolume is then that existing Volume node.
+						if(ExistingVolume == null)
 						{
 							Directory.CreateDirectory(InBooksFolder(@".\Books\"+Book.Attributes["Name"].InnerText+@"\"+
 								Volume.Attributes["Name"].InnerText));
@@ -2597,15 +2591,15 @@ namespace Manga_Reader
 						}
 						else
 							VolFound = true;
-						xpath2 = Volume.SelectNodes("./Chapter");
-						foreach(XmlNode Chapter in xpath2)
+						Chapters = Volume.SelectNodes("./Chapter");
+						foreach(XmlNode Chapter in Chapters)
 						{
-							XmlNode chk_2 = BooksDoc.SelectSingleNode("//Book[@Name=\""+Book.Attributes["Name"].InnerText+
+							XmlNode ExistingChapter = BooksDoc.SelectSingleNode("//Book[@Name=\""+Book.Attributes["Name"].InnerText+
 								"\"]/Volume[@Name=\""+
 								Volume.Attributes["Name"].InnerText+"\"]/Chapter[@Name=\""+
 								Chapter.Attributes["Name"].InnerText+"\"]");
-							xpath4 = Chapter.SelectNodes("./Page");
-							if(chk_2 == null)
+							Pages = Chapter.SelectNodes("./Page");
+							if(ExistingChapter == null)
 							{
 								Directory.CreateDirectory(InBooksFolder(@".\Books\"+Book.Attributes["Name"].InnerText+
 									@"\"+Volume.Attributes["Name"].InnerText+
@@ -2615,31 +2609,31 @@ namespace Manga_Reader
 							ChapterPath = @".\Books\"+Book.Attributes["Name"].InnerText+
 								@"\"+Volume.Attributes["Name"].InnerText+
 								@"\"+Chapter.Attributes["Name"].InnerText+@"\";
-							foreach(XmlNode Page in xpath4)
+							foreach(XmlNode Page in Pages)
 							{
-								F1 = Buffer.ReadInt32();
+								Length = Buffer.ReadInt32();
 								// The page file name is the Page element's text, placed under the
 								// chapter folder built from the XIB names.
 								Scratch = new FileStream(InBooksFolder(ChapterPath+Page.InnerText),FileMode.Create);
-								Risa = new BinaryWriter(Scratch);
-								if(F1<XBuffer)
+								Writer = new BinaryWriter(Scratch);
+								if(Length<XBuffer)
 								{
-									Buff2 = new byte[F1+1];
-									Buffer.Read(Buff2,0,F1);
-									Risa.Write(Buff2,0,F1);
-									Risa.Close();
-									CFC+=1;
-									XIB_Load_Progress.Items_Added = CFC;
+									Buff = new byte[Length+1];
+									Buffer.Read(Buff,0,Length);
+									Writer.Write(Buff,0,Length);
+									Writer.Close();
+									PagesCopied+=1;
+									XIB_Load_Progress.Items_Added = PagesCopied;
 								}
 								else
 								{
 									// A page as large as the buffer or larger is copied a buffer at a
 									// time, so that none of its bytes are read as the next page's.
-									for(int Copied = 0;Copied<F1;Copied+=XBuffer)
-										Risa.Write(Buffer.ReadBytes(Math.Min(XBuffer,F1-Copied)));
-									Risa.Close();
-									CFC+=1;
-									XIB_Load_Progress.Items_Added = CFC;
+									for(int Copied = 0;Copied<Length;Copied+=XBuffer)
+										Writer.Write(Buffer.ReadBytes(Math.Min(XBuffer,Length-Copied)));
+									Writer.Close();
+									PagesCopied+=1;
+									XIB_Load_Progress.Items_Added = PagesCopied;
 								}
 							}
 							// A chapter merged into an existing volume is numbered after the
@@ -2647,23 +2641,23 @@ namespace Manga_Reader
 							// imported chapter gets Number "6" before it is copied into BooksDoc.
 							if(VolFound)
 							{
-								Root.Attributes["TotalChapters"].InnerText = 
-									Convert.ToString(Convert.ToInt32(Root.Attributes["TotalChapters"].InnerText)+1);
+								ExistingVolume.Attributes["TotalChapters"].InnerText = 
+									Convert.ToString(Convert.ToInt32(ExistingVolume.Attributes["TotalChapters"].InnerText)+1);
 								Chapter.Attributes["Number"].InnerText = 
-									Root.Attributes["TotalChapters"].InnerText;
-								Root.AppendChild(BooksDoc.ImportNode(Chapter,true));
+									ExistingVolume.Attributes["TotalChapters"].InnerText;
+								ExistingVolume.AppendChild(BooksDoc.ImportNode(Chapter,true));
 							}
 						}
 						//Volume Is Found, The chapter simply needs to be added.
 						if(!VolFound)
 						{
-							if(ChapFound)
+							if(BookFound)
 							{
-								InxChk.Attributes["TotalVolumes"].InnerText = 
-									Convert.ToString(Convert.ToInt32(InxChk.Attributes["TotalVolumes"].InnerText)+1);
+								ExistingBook.Attributes["TotalVolumes"].InnerText = 
+									Convert.ToString(Convert.ToInt32(ExistingBook.Attributes["TotalVolumes"].InnerText)+1);
 								Volume.Attributes["Number"].InnerText = 
-									InxChk.Attributes["TotalVolumes"].InnerText;
-								InxChk.AppendChild(BooksDoc.ImportNode(Volume,true));
+									ExistingBook.Attributes["TotalVolumes"].InnerText;
+								ExistingBook.AppendChild(BooksDoc.ImportNode(Volume,true));
 							}
 						}
 					}
@@ -2671,23 +2665,23 @@ namespace Manga_Reader
 					// which is the order FillTree shows them in. Ordinal order puts upper case
 					// before lower case, so "Zeta" sorts before "alpha". A name equal to an
 					// existing one goes before it.
-					if(!ChapFound)
+					if(!BookFound)
 					{
 						//New Book
-						XmlNode Materia = BooksDoc.ImportNode(Book,true);
+						XmlNode NewBook = BooksDoc.ImportNode(Book,true);
 						if(BooksRoot.LastChild == null)
-							BooksRoot.AppendChild(Materia);
-						else if(string.CompareOrdinal(BooksRoot.LastChild.Attributes["Name"].InnerText,Materia.Attributes["Name"].InnerText)<=0)
-							BooksRoot.AppendChild(Materia);
+							BooksRoot.AppendChild(NewBook);
+						else if(string.CompareOrdinal(BooksRoot.LastChild.Attributes["Name"].InnerText,NewBook.Attributes["Name"].InnerText)<=0)
+							BooksRoot.AppendChild(NewBook);
 						else
 						for(int y=0;y<BooksRoot.ChildNodes.Count;y+=1)
 						{
-							if(string.CompareOrdinal(BooksRoot.ChildNodes[y].Attributes["Name"].InnerText,Materia.Attributes["Name"].InnerText)>=0)
+							if(string.CompareOrdinal(BooksRoot.ChildNodes[y].Attributes["Name"].InnerText,NewBook.Attributes["Name"].InnerText)>=0)
 							{
 								if(y==0)
-									BooksRoot.PrependChild(Materia);
+									BooksRoot.PrependChild(NewBook);
 								else
-									BooksRoot.InsertBefore(Materia,BooksRoot.ChildNodes[y]);
+									BooksRoot.InsertBefore(NewBook,BooksRoot.ChildNodes[y]);
 								break;
 							}
 						}
