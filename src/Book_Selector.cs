@@ -234,28 +234,28 @@ namespace Manga_Reader
 			}
 
 			//Setup The Worker To Import The Book
-			Thread a = new Thread(Status.Guard(new ThreadStart(ImportVolume),"Volume Importing Error"));
+			Thread ImportThread = new Thread(Status.Guard(new ThreadStart(ImportVolume),"Volume Importing Error"));
 			ChosenPath = VolumePath;
 			ChosenBook = BookSelection.Text;
 			Status.MaxFiles = MaxFiles;
 			switch(ThreadLevel)
 			{
 				case 1:
-					a.Priority = System.Threading.ThreadPriority.Lowest;
+					ImportThread.Priority = System.Threading.ThreadPriority.Lowest;
 					break;
 				case 2:
-					a.Priority = System.Threading.ThreadPriority.BelowNormal;
+					ImportThread.Priority = System.Threading.ThreadPriority.BelowNormal;
 					break;
 				case 3:
-					a.Priority = System.Threading.ThreadPriority.Normal;
+					ImportThread.Priority = System.Threading.ThreadPriority.Normal;
 					break;
 				case 4:
-					a.Priority = System.Threading.ThreadPriority.AboveNormal;
+					ImportThread.Priority = System.Threading.ThreadPriority.AboveNormal;
 					break;
 			}
 			// ShowDialog blocks until the progress dialog goes away; timer1 hides it once the
 			// worker sets Status.Exit.
-			a.Start();
+			ImportThread.Start();
 			Hide();
 			Success = true;
 			timer1.Enabled = true;
@@ -273,16 +273,16 @@ namespace Manga_Reader
 		{
 			//Declarations
 			int a,b;//For Chapter Name Omputations
-			string Book,Volume,Chapter,Page,Other;//Main Data
-			string None;//Placeholder
-			const string Extention = "Configuration\\Books.xml";//Where The File Is At
+			string Book,Volume,FileName,FileType;//Main Data
+			string ChapterName;
+			const string BooksFile = "Configuration\\Books.xml";//Where The File Is At
 			bool Unsupported = false;
 
 			string[] Chapters,Pages;
 			string VolumePath = ChosenPath;
 			b = 0;
-			int VolNumber,BookVols;
-			VolNumber = BookVols = 1;
+			int ChapNumber,BookVols;
+			ChapNumber = BookVols = 1;
 
 			Book = ChosenBook;
 
@@ -301,32 +301,32 @@ namespace Manga_Reader
 
 			BookVols = Convert.ToInt32(Selected.Attributes["TotalVolumes"].InnerText);
 
-			XmlNode Temp = BooksDoc.CreateNode(XmlNodeType.Element,"Volume","");
+			XmlNode VolumeNode = BooksDoc.CreateNode(XmlNodeType.Element,"Volume","");
 
 
 			//Creation of Volume Node And App
-			XmlAttribute Temp2 = BooksDoc.CreateAttribute("Number");
+			XmlAttribute XmlTemp = BooksDoc.CreateAttribute("Number");
 			// The new volume is numbered one past TotalVolumes, e.g. 3 gives Number 4 and the name
 			// "Volume 4" or "Volume IV".
-			Temp2.Value = Convert.ToString(BookVols + 1);
+			XmlTemp.Value = Convert.ToString(BookVols + 1);
 			Selected.Attributes["TotalVolumes"].Value = Convert.ToString(BookVols + 1);
-			Temp.Attributes.Append(Temp2);
-			Temp2 = BooksDoc.CreateAttribute("Name");
+			VolumeNode.Attributes.Append(XmlTemp);
+			XmlTemp = BooksDoc.CreateAttribute("Name");
 			if(RomanVolume)
 			{
-				Temp2.Value = "Volume " + RomanNumber(BookVols+1);
-				Volume = Temp2.Value;
+				XmlTemp.Value = "Volume " + RomanNumber(BookVols+1);
+				Volume = XmlTemp.Value;
 			}
 			else
 			{
-				Temp2.Value = "Volume " + Convert.ToString(BookVols+1);
-				Volume = Temp2.Value;
+				XmlTemp.Value = "Volume " + Convert.ToString(BookVols+1);
+				Volume = XmlTemp.Value;
 			}
 			// The library lives under the process working directory, as Books\<Book>\<Volume>.
 			Directory.CreateDirectory(Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume);
-			Temp.Attributes.Append(Temp2);
-			Temp2 = BooksDoc.CreateAttribute("Picture");
-			Temp2.Value = "";
+			VolumeNode.Attributes.Append(XmlTemp);
+			XmlTemp = BooksDoc.CreateAttribute("Picture");
+			XmlTemp.Value = "";
 			// The first root file ending in jpg, bmp, png or gif, in any case, becomes the cover,
 			// copied under its own name; Picture stays empty if there is none.
 			Pages = Directory.GetFiles(VolumePath);
@@ -341,48 +341,48 @@ namespace Manga_Reader
 							|| (File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")).ToLower() == "png")
 							|| (File.Substring(File.LastIndexOf(".")+1,File.Length-1 - File.LastIndexOf(".")).ToLower() == "gif"))
 						{
-							Temp2.Value = File.Substring(File.LastIndexOf(Path.DirectorySeparatorChar) + 1,File.Length-1 - File.LastIndexOf(Path.DirectorySeparatorChar));
-							System.IO.File.Copy(File,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Temp2.Value,true);
+							XmlTemp.Value = File.Substring(File.LastIndexOf(Path.DirectorySeparatorChar) + 1,File.Length-1 - File.LastIndexOf(Path.DirectorySeparatorChar));
+							System.IO.File.Copy(File,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + XmlTemp.Value,true);
 							break;
 						}
 				}
 			}
-			Temp.Attributes.Append(Temp2);
+			VolumeNode.Attributes.Append(XmlTemp);
 			Chapters = Directory.GetDirectories(VolumePath);
 			Array.Sort(Chapters);
 
 
-			Temp2 = BooksDoc.CreateAttribute("TotalChapters");
-			Temp2.Value = Convert.ToString(Chapters.Length);
-			Temp.Attributes.Append(Temp2);
-			VolNumber = 1;
+			XmlTemp = BooksDoc.CreateAttribute("TotalChapters");
+			XmlTemp.Value = Convert.ToString(Chapters.Length);
+			VolumeNode.Attributes.Append(XmlTemp);
+			ChapNumber = 1;
 			foreach(string Chap in Chapters)
 			{
 				a = Chap.Length-1 - Chap.LastIndexOf(Path.DirectorySeparatorChar);
-				None = Chap.Substring(Chap.LastIndexOf(Path.DirectorySeparatorChar) + 1, a);
-				XmlNode Node2 = BooksDoc.CreateNode(XmlNodeType.Element,"Chapter","");
-				Temp2 = BooksDoc.CreateAttribute("Number");
+				ChapterName = Chap.Substring(Chap.LastIndexOf(Path.DirectorySeparatorChar) + 1, a);
+				XmlNode ChapterNode = BooksDoc.CreateNode(XmlNodeType.Element,"Chapter","");
+				XmlTemp = BooksDoc.CreateAttribute("Number");
 				// Chapters are numbered 1, 2, ... in the order GetDirectories returns them, not by
 				// folder name.
-				Temp2.Value = VolNumber.ToString();
-				Node2.Attributes.Append(Temp2);
-				Temp2 = BooksDoc.CreateAttribute("Name");
+				XmlTemp.Value = ChapNumber.ToString();
+				ChapterNode.Attributes.Append(XmlTemp);
+				XmlTemp = BooksDoc.CreateAttribute("Name");
 				if(RomanChapter)
 				{
-					Temp2.Value = "Chapter " + RomanNumber(VolNumber);
-					None = Temp2.Value;
+					XmlTemp.Value = "Chapter " + RomanNumber(ChapNumber);
+					ChapterName = XmlTemp.Value;
 				}
 				else
 				{
-					Temp2.Value = "Chapter " + Convert.ToString(VolNumber);
-					None = Temp2.Value;
+					XmlTemp.Value = "Chapter " + Convert.ToString(ChapNumber);
+					ChapterName = XmlTemp.Value;
 				}
-				Node2.Attributes.Append(Temp2);
-				Directory.CreateDirectory(Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + None);
+				ChapterNode.Attributes.Append(XmlTemp);
+				Directory.CreateDirectory(Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + ChapterName);
 				Pages = Directory.GetFiles(Chap);
 				Array.Sort(Pages);
-				Temp2 = BooksDoc.CreateAttribute("Picture");
-				Temp2.Value = "";
+				XmlTemp = BooksDoc.CreateAttribute("Picture");
+				XmlTemp.Value = "";
 				if(Pages.Length > 0)
 				{
 					foreach(string Pge in Pages)
@@ -393,44 +393,43 @@ namespace Manga_Reader
 								|| (Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")).ToLower() == "png")
 								|| (Pge.Substring(Pge.LastIndexOf(".")+1,Pge.Length-1 - Pge.LastIndexOf(".")).ToLower() == "gif"))
 						{
-							Temp2.Value = Pge.Substring(Pge.LastIndexOf(Path.DirectorySeparatorChar) + 1,Pge.Length-1 - Pge.LastIndexOf(Path.DirectorySeparatorChar));
-							System.IO.File.Copy(Pge,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + Temp2.Value,true);
+							XmlTemp.Value = Pge.Substring(Pge.LastIndexOf(Path.DirectorySeparatorChar) + 1,Pge.Length-1 - Pge.LastIndexOf(Path.DirectorySeparatorChar));
+							System.IO.File.Copy(Pge,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + XmlTemp.Value,true);
 							break;
 						}
 					}
 				}
-				Node2.Attributes.Append(Temp2);
-				Temp2 = BooksDoc.CreateAttribute("Subber");
-				Temp2.Value = "None";
-				Node2.Attributes.Append(Temp2);
-				Temp2 = BooksDoc.CreateAttribute("TotalPages");
+				ChapterNode.Attributes.Append(XmlTemp);
+				XmlTemp = BooksDoc.CreateAttribute("Subber");
+				XmlTemp.Value = "None";
+				ChapterNode.Attributes.Append(XmlTemp);
+				XmlTemp = BooksDoc.CreateAttribute("TotalPages");
 				// Starts at the raw file count and drops by one for each file that is skipped
 				// below.
-				Temp2.Value = Convert.ToString(Pages.Length);
-				Node2.Attributes.Append(Temp2);
+				XmlTemp.Value = Convert.ToString(Pages.Length);
+				ChapterNode.Attributes.Append(XmlTemp);
 				a = 0;
 				foreach(string File in Pages)
 				{
-					Other = File.Substring(File.LastIndexOf(".")+1,File.Length - 1 - File.LastIndexOf("."));
-					Chapter = File.Substring(File.LastIndexOf(Path.DirectorySeparatorChar) + 1,File.Length - 1 - File.LastIndexOf(Path.DirectorySeparatorChar));
-					if(((Chapter.ToLower() != "thumbs.db") && (Other.ToLower() == "jpg")) || (Other.ToLower() == "bmp") || (Other.ToLower() == "png") || (Other.ToLower() == "gif"))
+					FileType = File.Substring(File.LastIndexOf(".")+1,File.Length - 1 - File.LastIndexOf("."));
+					FileName = File.Substring(File.LastIndexOf(Path.DirectorySeparatorChar) + 1,File.Length - 1 - File.LastIndexOf(Path.DirectorySeparatorChar));
+					if(((FileName.ToLower() != "thumbs.db") && (FileType.ToLower() == "jpg")) || (FileType.ToLower() == "bmp") || (FileType.ToLower() == "png") || (FileType.ToLower() == "gif"))
 					{
 						// The copy keeps the case of the original extension, e.g. the third
 						// accepted file "scan.PNG" becomes "3.PNG".
-						Other = Chapter.Substring(Chapter.LastIndexOf(".") + 1,3);
-						Page = "";
+						FileType = FileName.Substring(FileName.LastIndexOf(".") + 1,3);
 						try
 						{
 							// a numbers pages within the chapter, while b counts pages across the
 							// whole volume for the progress display.
 							a++;
 							XmlNode PageNode = BooksDoc.CreateNode(XmlNodeType.Element,"Page","");
-							Temp2 = BooksDoc.CreateAttribute("Number");
-							Temp2.Value = Page+a.ToString();
-							PageNode.Attributes.Append(Temp2);
-							System.IO.File.Copy(File,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + None + "\\" + Page + a.ToString() + "." + Other,true);
-							PageNode.InnerText = a.ToString() + "." + Other;
-							Node2.AppendChild(PageNode);
+							XmlTemp = BooksDoc.CreateAttribute("Number");
+							XmlTemp.Value = a.ToString();
+							PageNode.Attributes.Append(XmlTemp);
+							System.IO.File.Copy(File,Directory.GetCurrentDirectory() + "\\Books\\" + Book + "\\" + Volume + "\\" + ChapterName + "\\" + a.ToString() + "." + FileType,true);
+							PageNode.InnerText = a.ToString() + "." + FileType;
+							ChapterNode.AppendChild(PageNode);
 							b++;
 							Status.Items_Added = b;
 						}
@@ -451,14 +450,14 @@ namespace Manga_Reader
 					{
 						// Reset so that each skipped file lowers TotalPages once.
 						Unsupported = false;
-						Node2.Attributes["TotalPages"].Value = Convert.ToString(Convert.ToInt32(Node2.Attributes["TotalPages"].Value)-1);
+						ChapterNode.Attributes["TotalPages"].Value = Convert.ToString(Convert.ToInt32(ChapterNode.Attributes["TotalPages"].Value)-1);
 					}
 				}
-				Temp.AppendChild(Node2);
-				VolNumber++;
+				VolumeNode.AppendChild(ChapterNode);
+				ChapNumber++;
 			}
-			Selected.AppendChild(Temp);
-			BooksDoc.Save(Directory.GetCurrentDirectory() + "\\" + Extention);
+			Selected.AppendChild(VolumeNode);
+			BooksDoc.Save(Directory.GetCurrentDirectory() + "\\" + BooksFile);
 			// Set last, after the save, so the timer hides the dialog only when the catalogue is
 			// written.
 			Status.Exit = true;
@@ -490,10 +489,10 @@ namespace Manga_Reader
 		/// </summary>
 		private void ComboFill()
 		{
-			XmlNodeList Node3 = BooksDoc.SelectNodes("//Book");
-			if(Node3 != null)
+			XmlNodeList BookNodes = BooksDoc.SelectNodes("//Book");
+			if(BookNodes != null)
 			{
-				foreach(XmlNode Books in Node3)
+				foreach(XmlNode Books in BookNodes)
 				{
 					BookSelection.Items.Add(Books.Attributes["Name"].InnerText);
 				}
