@@ -21,7 +21,7 @@ namespace Manga_Reader
 		private System.Windows.Forms.Button ImportButton;
 		private System.Windows.Forms.FolderBrowserDialog Explorer;
 		private int MaxFiles,ItemsAdded,ThreadLevel=1;
-		private bool RomanChapter,RomanVolume,Sucess=false;
+		private bool RomanChapter,RomanVolume,Success=false;
 		// The choices as ImportButton_Click read them, for the worker, which may not read the controls.
 		private string BookName,VolumeName,ChapterFolder;
 		private Import_Progress Status;
@@ -176,8 +176,8 @@ namespace Manga_Reader
 				return;
 			}
 			//Prepare for Import
-			string[] ChapterNames=Directory.GetFiles(ChapterLocation.Text);
-			MaxFiles=ChapterNames.Length;
+			string[] PageFiles=Directory.GetFiles(ChapterLocation.Text);
+			MaxFiles=PageFiles.Length;
 			if(MaxFiles==0)
 			{
 				MessageBox.Show("The Directory is Empty","Information",MessageBoxButtons.OK,MessageBoxIcon.Information);
@@ -196,7 +196,6 @@ namespace Manga_Reader
 			BookName = BookCombo.Text;
 			VolumeName = VolumeCombo.Text;
 			ChapterFolder = ChapterLocation.Text;
-			Status.MaxFiles=MaxFiles;
 			// ThreadLevel 1 to 4 maps from lowest to highest priority; any other value leaves the
 			// thread at Normal priority.
 			switch (ThreadLevel)
@@ -222,7 +221,7 @@ namespace Manga_Reader
 			ImportThread.Start();
 			this.Hide();
 			// Set as soon as the import has started, not when it finishes.
-			Sucess=true;
+			Success=true;
 			// The timer polls Status.Exit, which the worker sets, and hides the dialog so
 			// ShowDialog below can return.
 			this.timer1.Enabled=true;
@@ -238,17 +237,16 @@ namespace Manga_Reader
 			
 			//------------------------
 			XmlNode SelectedVolume,NewChapter,NewPage;
-			XmlAttribute NamelessNode;
-			bool ErrorNode=false;
+			XmlAttribute NewAttribute;
+			bool Unsupported=false;
 			int ItemsAdded=0,ChapterNumber/*For the Numeric Values*/,CurrentPage=1;
-			string[] ChapterNames;
-			string ChapterFilename,ChapterExtension;
+			string[] PageFiles;
+			string PageFilename,PageExtension;
 			//Add a + 1 to the end of the Current Chapter Number
-			XmlDocument Books = BooksDoc;
-			SelectedVolume = Books.SelectSingleNode("//Book[@Name=\"" + BookName + "\"]/Volume[@Name=\"" + VolumeName + "\"]");
+			SelectedVolume = BooksDoc.SelectSingleNode("//Book[@Name=\"" + BookName + "\"]/Volume[@Name=\"" + VolumeName + "\"]");
 			 
 			NewChapter = BooksDoc.CreateNode(XmlNodeType.Element,"Chapter","");
-			NamelessNode = BooksDoc.CreateAttribute("Number");
+			NewAttribute = BooksDoc.CreateAttribute("Number");
 
 			// The next chapter number is one past the volume's TotalChapters, e.g. 4 gives chapter
 			// 5, named "Chapter V" when RomanChapter is set.
@@ -257,50 +255,50 @@ namespace Manga_Reader
 			ChapterNumber += 1;
 			
 			//Write New Node Number
-			NamelessNode.Value = ChapterNumber.ToString();
-			NewChapter.Attributes.Append(NamelessNode);
+			NewAttribute.Value = ChapterNumber.ToString();
+			NewChapter.Attributes.Append(NewAttribute);
 			//Rewrite TotalChapters Number
 			SelectedVolume.Attributes["TotalChapters"].InnerText = ChapterNumber.ToString();
 			//Create Name Attribute
-			NamelessNode = BooksDoc.CreateAttribute("Name");
+			NewAttribute = BooksDoc.CreateAttribute("Name");
 			if(RomanChapter)
 			{
-				NamelessNode.Value = "Chapter " + this.RomanNumber(ChapterNumber);
+				NewAttribute.Value = "Chapter " + this.RomanNumber(ChapterNumber);
 				
 			}
 			else
 			{
-				NamelessNode.Value = "Chapter " + ChapterNumber;
+				NewAttribute.Value = "Chapter " + ChapterNumber;
 				
 			}
 			// The chapter folder path is built from the Name attribute, so it must be appended
 			// before CreateDirectory runs.
-			NewChapter.Attributes.Append(NamelessNode);
+			NewChapter.Attributes.Append(NewAttribute);
 			
 			//Create Picture Attribute
-			NamelessNode = BooksDoc.CreateAttribute("Picture");
-			NamelessNode.Value="";
+			NewAttribute = BooksDoc.CreateAttribute("Picture");
+			NewAttribute.Value="";
 			
-			ChapterNames= Directory.GetFiles(ChapterFolder);//Get List of Pages in Chapter
-			Array.Sort(ChapterNames);
+			PageFiles= Directory.GetFiles(ChapterFolder);//Get List of Pages in Chapter
+			Array.Sort(PageFiles);
 
 			// The folder is created before any File.Copy into it; it already existing is not an
 			// error.
 			Directory.CreateDirectory(Directory.GetCurrentDirectory() + "\\Books\\" + BookName + "\\" + VolumeName + "\\" + NewChapter.Attributes["Name"].Value);
-			if(ChapterNames.Length!=0)//Can't Find the Thumbnail if there are no Pages
+			if(PageFiles.Length!=0)//Can't Find the Thumbnail if there are no Pages
 			{
 				// The first jpg, bmp, png or gif file becomes the Picture attribute and is copied
 				// under its original file name. The match here ignores case.
-				foreach(string PageName in ChapterNames)
+				foreach(string PageName in PageFiles)
 				{
 					if(PageName.ToLower()!="thumbs.db")
 					{
 						//Checks to see if the current FIle is a picture
 						if(PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")).ToLower() =="jpg" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")).ToLower() =="bmp" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")).ToLower() =="png" || PageName.Substring(PageName.LastIndexOf(".")+1,(PageName.Length-1)-PageName.LastIndexOf(".")).ToLower() =="gif")
 						{
-							NamelessNode.Value = PageName.Substring(PageName.LastIndexOf(Path.DirectorySeparatorChar)+1,(PageName.Length-1) - PageName.LastIndexOf(Path.DirectorySeparatorChar));
+							NewAttribute.Value = PageName.Substring(PageName.LastIndexOf(Path.DirectorySeparatorChar)+1,(PageName.Length-1) - PageName.LastIndexOf(Path.DirectorySeparatorChar));
 							//Copy the First Picture in the List to the Volume folder as the Thumbnail, where Form1 looks for it
-							File.Copy(PageName,System.IO.Directory.GetCurrentDirectory() + "\\Books\\" + BookName + "\\" + VolumeName + "\\" + NamelessNode.Value ,true);	
+							File.Copy(PageName,System.IO.Directory.GetCurrentDirectory() + "\\Books\\" + BookName + "\\" + VolumeName + "\\" + NewAttribute.Value ,true);	
 							// Only one thumbnail is taken.
 							break;
 						}
@@ -308,59 +306,56 @@ namespace Manga_Reader
 				}
 			}
 			//Append Node		
-			NewChapter.Attributes.Append(NamelessNode);
+			NewChapter.Attributes.Append(NewAttribute);
 			//Create Subber Attribute
-			NamelessNode = BooksDoc.CreateAttribute("Subber");
-			NamelessNode.Value="";
-			NewChapter.Attributes.Append(NamelessNode);
+			NewAttribute = BooksDoc.CreateAttribute("Subber");
+			NewAttribute.Value="";
+			NewChapter.Attributes.Append(NewAttribute);
 			//Create Total Pages Attribute
-			NamelessNode = BooksDoc.CreateAttribute("TotalPages");
+			NewAttribute = BooksDoc.CreateAttribute("TotalPages");
 			// TotalPages starts at the full file count and drops by one for each skipped file,
 			// e.g. 12 files with 2 skipped gives 10.
-			NamelessNode.Value=ChapterNames.Length.ToString();
-			NewChapter.Attributes.Append(NamelessNode);
+			NewAttribute.Value=PageFiles.Length.ToString();
+			NewChapter.Attributes.Append(NewAttribute);
 
-			foreach(string PageLocation in ChapterNames)
+			foreach(string PageLocation in PageFiles)
 			{
 				//Sorts thorugh the List to get the File Paths Only
-				ChapterFilename = PageLocation.Substring(PageLocation.LastIndexOf(Path.DirectorySeparatorChar)+1,(PageLocation.Length-1) - PageLocation.LastIndexOf(Path.DirectorySeparatorChar));
-				ChapterExtension= ChapterFilename.Substring(ChapterFilename.LastIndexOf(".")+1,ChapterFilename.Length-1-ChapterFilename.LastIndexOf("."));
-				if(ChapterFilename.ToLower()!="thumbs.db")
+				PageFilename = PageLocation.Substring(PageLocation.LastIndexOf(Path.DirectorySeparatorChar)+1,(PageLocation.Length-1) - PageLocation.LastIndexOf(Path.DirectorySeparatorChar));
+				PageExtension= PageFilename.Substring(PageFilename.LastIndexOf(".")+1,PageFilename.Length-1-PageFilename.LastIndexOf("."));
+				if(PageFilename.ToLower()!="thumbs.db")
 				{
 					// This extension check ignores case.
-					if(ChapterExtension.ToLower()=="jpg" || ChapterExtension.ToLower()=="bmp" || ChapterExtension.ToLower()=="png" || ChapterExtension.ToLower()=="gif")
+					if(PageExtension.ToLower()=="jpg" || PageExtension.ToLower()=="bmp" || PageExtension.ToLower()=="png" || PageExtension.ToLower()=="gif")
 					{
 						NewPage= BooksDoc.CreateNode(XmlNodeType.Element,"Page","");
-						NamelessNode = BooksDoc.CreateAttribute("Number");
-						NamelessNode.Value=CurrentPage.ToString();
-						NewPage.Attributes.Append(NamelessNode);
+						NewAttribute = BooksDoc.CreateAttribute("Number");
+						NewAttribute.Value=CurrentPage.ToString();
+						NewPage.Attributes.Append(NewAttribute);
 						// Pages are renamed to their sequence number plus the original extension,
 						// e.g. the third image becomes 3.png. Numbers follow the order returned by
 						// GetFiles.
-						File.Copy(PageLocation,System.IO.Directory.GetCurrentDirectory() + @"\Books\" + BookName + "\\" + VolumeName + "\\" + NewChapter.Attributes["Name"].Value + "\\" + CurrentPage.ToString() + "." + ChapterExtension,true);
+						File.Copy(PageLocation,System.IO.Directory.GetCurrentDirectory() + @"\Books\" + BookName + "\\" + VolumeName + "\\" + NewChapter.Attributes["Name"].Value + "\\" + CurrentPage.ToString() + "." + PageExtension,true);
 					
-						NewPage.InnerText=CurrentPage.ToString() + "." + ChapterExtension;
+						NewPage.InnerText=CurrentPage.ToString() + "." + PageExtension;
 						NewChapter.AppendChild(NewPage);
 						CurrentPage++;
 						ItemsAdded++;
 						Status.Items_Added=ItemsAdded;
-						// The same node is appended a second time. Appending a node that is
-						// already a child moves it rather than adding a copy.
-						NewChapter.AppendChild(NewPage);
 					}
 					else
 					{
-						ErrorNode=true;
+						Unsupported=true;
 					}
 				}
 				else
 				{
-					ErrorNode=true;
+					Unsupported=true;
 				}
 				// For Excluded Nodes 
-				if(ErrorNode)
+				if(Unsupported)
 				{
-					ErrorNode=false;
+					Unsupported=false;
 					NewChapter.Attributes["TotalPages"].Value=Convert.ToString(Convert.ToInt32(NewChapter.Attributes["TotalPages"].Value)-1);
 				}
 			}
@@ -551,11 +546,11 @@ namespace Manga_Reader
 		{
 			get
 			{
-				return Sucess;
+				return Success;
 			}
 			set
 			{
-				Sucess=value;
+				Success=value;
 			}
 		}
 		private void timer1_Tick(object sender, System.EventArgs e)
