@@ -2452,10 +2452,9 @@ namespace Manga_Reader
 		private void treeView1_AfterExpand(object sender, System.Windows.Forms.TreeViewEventArgs e)
 		{
 			//Increase Size Of Our Treeview Control During Expansion!
-			TreeNode Exp = e.Node;
 			// TotalVisibleNodes tracks visible rows so the tree can grow to show them, and panel2
 			// then scrolls.
-			TotalVisibleNodes += Exp.Nodes.Count;
+			TotalVisibleNodes += e.Node.Nodes.Count;
 			if(TotalVisibleNodes > treeView1.VisibleCount)
 			{
 				treeView1.Height += (TotalVisibleNodes-treeView1.VisibleCount)*17;
@@ -2465,8 +2464,7 @@ namespace Manga_Reader
 		private void treeView1_AfterCollapse(object sender, System.Windows.Forms.TreeViewEventArgs e)
 		{
 			//Decrease Size Of Treeview During Collapsing
-			TreeNode Coll = e.Node;
-			TotalVisibleNodes -= Coll.Nodes.Count;
+			TotalVisibleNodes -= e.Node.Nodes.Count;
 			// 387 is treeView1's designer height. The tree never shrinks below that or below
 			// panel2.
 			if((TotalVisibleNodes*17 < treeView1.Height)&&(TotalVisibleNodes*17 > 387))
@@ -2499,7 +2497,7 @@ namespace Manga_Reader
 		/// </summary>
 		private void XIB_Import()
 		{
-			string ChapterPath,SourceFile,ExePath;
+			string ChapterPath,SourceFile;
 			byte[] header;
 			byte[] Buff;
 			int Length = 0;
@@ -2517,8 +2515,7 @@ namespace Manga_Reader
 			//Is Possible Later, TBA
 			SourceFile = InputXIBFile;
 
-			ExePath = Application.ExecutablePath;
-			Directory.SetCurrentDirectory(Path.GetDirectoryName(ExePath));
+			Directory.SetCurrentDirectory(Path.GetDirectoryName(Application.ExecutablePath));
 
 			FileStream Reader = null;
 			try
