@@ -14,7 +14,7 @@ namespace Manga_Reader
 	{
 		private System.Windows.Forms.ComboBox BookSelection;
 		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Button Next;
+		private System.Windows.Forms.Button BrowseButton;
 		private System.Windows.Forms.FolderBrowserDialog ExplorerBrowser;
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.TextBox textBox1;
@@ -90,7 +90,7 @@ namespace Manga_Reader
             this.components = new System.ComponentModel.Container();
 			this.BookSelection = new System.Windows.Forms.ComboBox();
 			this.label1 = new System.Windows.Forms.Label();
-			this.Next = new System.Windows.Forms.Button();
+			this.BrowseButton = new System.Windows.Forms.Button();
 			this.ExplorerBrowser = new System.Windows.Forms.FolderBrowserDialog();
 			this.label2 = new System.Windows.Forms.Label();
 			this.textBox1 = new System.Windows.Forms.TextBox();
@@ -117,14 +117,14 @@ namespace Manga_Reader
 			this.label1.TabIndex = 3;
 			this.label1.Text = "What book do you want add to";
 			// 
-			// Next
+			// BrowseButton
 			// 
-			this.Next.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.Next.Location = new System.Drawing.Point(400, 72);
-			this.Next.Name = "Next";
-			this.Next.TabIndex = 1;
-			this.Next.Text = "Browse";
-			this.Next.Click += new System.EventHandler(this.Next_Click);
+			this.BrowseButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.BrowseButton.Location = new System.Drawing.Point(400, 72);
+			this.BrowseButton.Name = "BrowseButton";
+			this.BrowseButton.TabIndex = 1;
+			this.BrowseButton.Text = "Browse";
+			this.BrowseButton.Click += new System.EventHandler(this.BrowseButton_Click);
 			// 
 			// ExplorerBrowser
 			// 
@@ -167,7 +167,7 @@ namespace Manga_Reader
 			this.Controls.Add(this.button1);
 			this.Controls.Add(this.textBox1);
 			this.Controls.Add(this.label2);
-			this.Controls.Add(this.Next);
+			this.Controls.Add(this.BrowseButton);
 			this.Controls.Add(this.label1);
 			this.Controls.Add(this.BookSelection);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
@@ -180,7 +180,7 @@ namespace Manga_Reader
 		}
 		#endregion
 
-		private void Next_Click(object sender, System.EventArgs e)
+		private void BrowseButton_Click(object sender, System.EventArgs e)
 		{
 			ExplorerBrowser.ShowDialog();
 			textBox1.Text = ExplorerBrowser.SelectedPath;
