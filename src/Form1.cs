@@ -2613,25 +2613,13 @@ namespace Manga_Reader
 								// chapter folder built from the XIB names.
 								Scratch = new FileStream(InBooksFolder(ChapterPath+Page.InnerText),FileMode.Create);
 								Writer = new BinaryWriter(Scratch);
-								if(Length<XBuffer)
-								{
-									Buff = new byte[Length+1];
-									Buffer.Read(Buff,0,Length);
-									Writer.Write(Buff,0,Length);
-									Writer.Close();
-									PagesCopied+=1;
-									XIB_Load_Progress.Items_Added = PagesCopied;
-								}
-								else
-								{
-									// A page as large as the buffer or larger is copied a buffer at a
-									// time, so that none of its bytes are read as the next page's.
-									for(int Copied = 0;Copied<Length;Copied+=XBuffer)
-										Writer.Write(Buffer.ReadBytes(Math.Min(XBuffer,Length-Copied)));
-									Writer.Close();
-									PagesCopied+=1;
-									XIB_Load_Progress.Items_Added = PagesCopied;
-								}
+								// A page is copied a buffer at a time, so that a page larger than the
+								// buffer is read whole and none of its bytes are read as the next page's.
+								for(int Copied = 0;Copied<Length;Copied+=XBuffer)
+									Writer.Write(Buffer.ReadBytes(Math.Min(XBuffer,Length-Copied)));
+								Writer.Close();
+								PagesCopied+=1;
+								XIB_Load_Progress.Items_Added = PagesCopied;
 							}
 							// A chapter merged into an existing volume is numbered after the
 							// current last one. Example: TotalChapters "5" becomes "6", and the
