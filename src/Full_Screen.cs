@@ -124,7 +124,7 @@ namespace Manga_Reader
             this.panel1.TabIndex = 0;
             this.panel1.Paint += new System.Windows.Forms.PaintEventHandler(this.panel1_Paint);
             this.panel1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBox6_MouseDown);
-            this.panel1.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.panel1_MouseWheel);
+            this.panel1.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.form_MouseWheel);
             // 
             // contextMenu1
             // 
@@ -149,7 +149,7 @@ namespace Manga_Reader
             this.pictureBox6.TabStop = false;
             this.pictureBox6.Click += new System.EventHandler(this.pictureBox6_Click);
             this.pictureBox6.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBox6_MouseDown);
-            this.pictureBox6.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.pictureBox6_MouseWheel);
+            this.pictureBox6.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.form_MouseWheel);
             // 
             // pictureBox1
             // 
@@ -312,39 +312,6 @@ namespace Manga_Reader
         private void pictureBox6_Click(object sender, System.EventArgs e)
         {
            
-        }
-
-        private void pictureBox6_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
-        {
-            // Each wheel notch moves 20 pixels from where the scrollbar is, as in form_MouseWheel.
-            scrollx = -1 * this.panel1.AutoScrollPosition.X;
-            scrolly = -1 * this.panel1.AutoScrollPosition.Y;
-            if ( e.Delta > 0 )
-            {
-                scrolly = scrolly - 20;
-                this.panel1.AutoScrollPosition = new Point( scrollx, scrolly);
-            }
-            else
-            {
-                scrolly = scrolly + 20;
-                this.panel1.AutoScrollPosition = new Point( scrollx, scrolly);
-            }
-        }
-
-        private void panel1_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
-        {
-            scrollx = -1 * this.panel1.AutoScrollPosition.X;
-            scrolly = -1 * this.panel1.AutoScrollPosition.Y;
-            if ( e.Delta > 0 )
-            {
-                scrolly = scrolly - 20;
-                this.panel1.AutoScrollPosition = new Point( scrollx, scrolly);
-            }
-            else
-            {
-                scrolly = scrolly + 20;
-                this.panel1.AutoScrollPosition = new Point( scrollx, scrolly);
-            }
         }
 
         private void form_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
